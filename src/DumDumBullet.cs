@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class DumDumBullet : Bullet
+{
+    #region fields
+
+    public int Strength;
+
+    #endregion
+
+    #region public methods
+
+    protected override float HitSomething(TakeHits something)
+    {
+        BounceIfNecessary(something);
+
+        // Armoured parts pass the kickback to their parent Enemy, then take the normal hit and
+        // kickback as well.
+        if (something.BounceBullets)
+        {
+            something.GetComponentInParent<Enemy>().Kickback(Strength);
+        }
+        float dmgDone = something.Touched(HitPoints);
+        something.Kickback(Strength);
+        return dmgDone;
+    }
+    #endregion
+}

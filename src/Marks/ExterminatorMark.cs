@@ -1,0 +1,14 @@
+using Init.Story;
+
+namespace Marks
+{
+    public class ExterminatorMark : Mark
+    {
+        public override bool Obtained()
+        {
+            // The bonus key has to match the key Stats records.
+            int massacreCount = Stats.Instance.GetInGameBonusCount("EXTERMINATION", true);
+            return massacreCount >= 2;
+        }
+    }
+}

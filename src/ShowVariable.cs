@@ -1,0 +1,69 @@
+using System.Reflection;
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows named fields or properties of components on Target, using Format placeholders {0}, {1}, …
+/// in VariableNames order.
+/// </summary>
+public class ShowVariable : MonoBehaviour {
+
+	public GameObject Target;
+	public string Format;
+	public string[] VariableNames;
+	private Text _label;
+
+	// Use this for initialization
+	void Start () {
+		_label = GetComponent<Text> ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Runs every frame and uses reflection each time.
+		string text = String.Format(Format, GetVarValues());
+		if(guiText != null)
+			guiText.text = text;
+		if(_label != null)
+			_label.text = text;
+	}
+
+	/// <summary>
+	/// Each component on Target is searched for every name; a match fills the next free slot, so
+	/// the order of values follows component order, then name order.
+	/// </summary>
+	private String[] GetVarValues()
+	{
+		int i = 0;
+		String[] rep = new String[VariableNames.Length];
+
+		foreach (MonoBehaviour mono in Target.GetComponents<MonoBehaviour>())
+		{
+			Type monoType = mono.GetType();
+			
+			foreach (String varName in VariableNames)
+			{
+				FieldInfo field = monoType.GetField(varName);
+				if(field != null)
+				{
+					rep[i] = field.GetValue(mono).ToString();
+					++i;
+					continue;
+				}
+				PropertyInfo prop = monoType.GetProperty(varName);
+				if(prop != null)
+				{
+					rep[i] = prop.GetValue(mono, null).ToString();
+					++i;
+					continue;
+				}
+			}
+		}
+		// Only logs when fewer or more values than names were found; slots without a value stay
+		// null.
+		if(i != VariableNames.Length)
+			Debug.Log( String.Format("Couldn't find all variables (found {0}/{1})", i, VariableNames.Length));
+		return rep;
+	}
+}

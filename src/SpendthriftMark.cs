@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SpendthriftMark : Mark 
+{
+	public override bool Obtained()
+	{
+		// Granted when ammo reached zero at least once.
+		return Stats.Instance.GetZeroAmmo(true) > 0;
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace UI.InGame
+{
+	/// <summary>
+	/// Running mean of per-frame FPS since start, every frame weighted equally.
+	/// </summary>
+	public class FPSTracker : MonoBehaviour
+	{
+		public bool PrintOnScreen;
+
+		public long AverageFps { get { return (long) _averageFps; } }
+
+		private float _averageFps;
+		private int qty;
+
+		private void Update()
+		{
+			qty++;
+			_averageFps += ((1/Time.deltaTime) - _averageFps)/qty;
+		}
+
+		private void OnGUI()
+		{
+			if (PrintOnScreen)
+				GUI.TextArea(new Rect(0, 0, 40, 20), AverageFps + string.Empty);
+		}
+	}
+}

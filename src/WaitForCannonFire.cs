@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Finishes a step once any Bullet has existed while this component was running.
+/// </summary>
+public class WaitForCannonFire : MonoBehaviour {
+
+    private bool _good = false;
+
+    void Start()
+    {
+        InvokeRepeating("DoCheckFire", 1, 1);
+    }
+
+    /// <summary>
+    /// Latches true; bullets disappearing later do not reset it.
+    /// </summary>
+    void Update()
+    {
+		if (FindObjectsOfType<Bullet>().Length > 0)
+        {
+            _good = true;
+        }
+    }
+
+    /// <summary>
+    /// Checked once per second after a one-second delay.
+    /// </summary>
+    void DoCheckFire()
+    {
+        if (_good)
+        {
+            SendMessage("StepOutVerified", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
