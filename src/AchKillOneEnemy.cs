@@ -1,3 +1,5 @@
+using Init.Story;
+
 public class AchKillOneEnemy : Yamchievement
 {
     public override int GetCurrentProgress()

@@ -1,3 +1,5 @@
+using Init.Story;
+
 public class AchSergeant : Yamchievement
 {
     public override int GetCurrentProgress()

@@ -1,3 +1,5 @@
+using Init.Story;
+
 public class AchShoppingLover : Yamchievement
 {
     public override int GetCurrentProgress()

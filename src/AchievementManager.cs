@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
+using Init.Story;
 
 /// <summary>
 /// Lazy singleton holding achievement definitions and progress read from the persistent data

@@ -1,4 +1,7 @@
+using Enemies;
 using UnityEngine;
+
+namespace Player.Cannon.Bullets;
 
 public class AcidBullet : Bullet
 {
@@ -29,7 +32,7 @@ public class AcidBullet : Bullet
         // Acid is only applied to targets that survived the hit; its damage scales with the global
         // bonus.
         if (something.HitPoints > 0)
-            DOTEffect.ApplyDOT("Acid", something, Duration, Damage*BonusHitFactor, Interval, EffectPrefab);
+            DOTEffect.ApplyDOT("Acid", something, Duration, Damage*BonusHitFactor, Interval, 1, EffectPrefab);
         return dmgDone;
     }
 

@@ -1,4 +1,6 @@
 using System.Collections;
+using Enemies;
+using Scraps;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,3 +1,4 @@
+using Init.Story;
 using UnityEngine;
 
 /// <summary>

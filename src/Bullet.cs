@@ -1,4 +1,8 @@
+using Enemies;
+using Init.Story;
 using UnityEngine;
+
+namespace Player.Cannon.Bullets;
 
 /// <summary>
 /// Common behaviour for all bullets.

@@ -1,3 +1,5 @@
+using Player;
+using Player.Recycler;
 using UnityEngine;
 
 /// <summary>

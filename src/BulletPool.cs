@@ -1,3 +1,4 @@
+using Player.Cannon.Bullets;
 using UnityEngine;
 using System.Collections.Generic;
 

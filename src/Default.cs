@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+namespace Common;
+
 /// <summary>
 /// Loads bundled JSON text from Resources under the Default folder.
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using UI.InGame;
 using UnityEngine;
 using System.Collections;
 

@@ -1,10 +1,16 @@
+using System;
+using Enemies;
 using UnityEngine;
+
+namespace Player.Cannon.Bullets;
 
 public class DumDumBullet : Bullet
 {
     #region fields
 
     public int Strength;
+
+    public static event Action OnEnemyKickedBack;
 
     #endregion
 
@@ -22,6 +28,8 @@ public class DumDumBullet : Bullet
         }
         float dmgDone = something.Touched(HitPoints);
         something.Kickback(Strength);
+        if (OnEnemyKickedBack != null)
+            OnEnemyKickedBack();
         return dmgDone;
     }
     #endregion

@@ -1,8 +1,14 @@
+using System;
+using Enemies;
 using UnityEngine;
+
+namespace Player.Cannon.Bullets;
 
 public class ExplosiveBullet : Bullet
 {
     #region fields
+
+    public static event Action<int> OnExplosion;
 
     private TriggerExplosion _explosion;
 
@@ -29,7 +35,9 @@ public class ExplosiveBullet : Bullet
         // The factor is multiplied on every hit, so a bullet reused from the pool compounds the
         // bonus again.
         _explosion.DamageInBoomFactor *= BonusHitFactor;
-        _explosion.Boom();
+        int nbEnemiesTouched = _explosion.Boom();
+        if (OnExplosion != null)
+            OnExplosion(nbEnemiesTouched);
         return dmgDone;
     }
 

@@ -1,3 +1,8 @@
+using Base;
+using Enemies;
+using Player;
+using Player.BigGuns;
+using Player.SpecialAbilities;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,6 @@
 using UnityEngine;
+using Common;
+using UI;
 
 /// <summary>
 /// Waits for every WaitForMe in the scene to report ready, then opens the first tutorial level if

@@ -1,3 +1,5 @@
+using Player;
+using UI.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,7 +17,7 @@ public class GunFacBackButtonArrow : MonoBehaviour
         BackButton.gameObject.SetActive(false);
 
         // Listens for one purchase only; the handler unsubscribes itself.
-        Story.OnItemBought += ItemBought;
+        Story.UpgradeBought += ItemBought;
         BackButton.onClick.AddListener(() =>
                                        {
                                            // Clicking back hides the arrow but keeps the button.
@@ -23,12 +25,12 @@ public class GunFacBackButtonArrow : MonoBehaviour
                                        });
     }
 
-    void ItemBought(string itemName)
+    void ItemBought(Upgrade upgrade)
     {
         GetComponent<Image>().enabled = true;
         BackButton.gameObject.SetActive(true);
 
-        Story.OnItemBought -= ItemBought;
+        Story.UpgradeBought -= ItemBought;
 
         // Requires an Animator with an "Appear" trigger on this object.
         GetComponent<Animator>().SetTrigger("Appear");

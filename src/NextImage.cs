@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Navigation = UI.Navigation;
 
 /// <summary>
 /// Steps through NextSprites on each call, then leaves for the screen set by the navigation flags.

@@ -1,4 +1,6 @@
 using Boomlagoon.JSON;
+using Enemies;
+using Init.Story;
 
 /// <summary>
 /// An achievement described by one JSON record. Its earned flag lives in a separate progress object
@@ -141,7 +143,7 @@ public class OneAchievement
         _achievementProgress = progress;
     }
 
-    public void OnStatsUpdated()
+    public void OnStatsUpdated(string statKey, int previousTotalValue, int newTotalValue, int previousGameValue, int newGameValue)
     {
         // Once earned, an achievement is never checked again.
         if (Success)

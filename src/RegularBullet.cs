@@ -1,4 +1,7 @@
+using Enemies;
 using UnityEngine;
+
+namespace Player.Cannon.Bullets;
 
 /// <summary>
 /// Simple bullet that flies in straight line, going through enemies and bouncing on armors.

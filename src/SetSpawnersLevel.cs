@@ -1,3 +1,6 @@
+using Enemies;
+using UI.MainMenu;
+using UI.Tutorial.game_specifics.Work;
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Enemies.SpiderMama;
 using UnityEngine;
 
 public class SpiderShot : Bonus

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Boomlagoon.JSON;
+using Enemies;
 using UnityEngine;
+
+namespace Init.Story;
 
 /// <summary>
 /// A plain singleton, not a component. Statistics holds all-time counts and is saved;
@@ -10,7 +13,7 @@ public class Stats
 {
     public delegate void StatsLoadedEvent();
 
-    public delegate void StatsUpdatedEvent();
+    public delegate void StatsUpdatedEvent(string statKey, int previousTotalValue, int newTotalValue, int previousGameValue, int newGameValue);
 
     public JSONObject Statistics;
 
@@ -49,6 +52,9 @@ public class Stats
     private const string SpecialAbilitiesCratesKey = "SpecialAbilitiesCratesCollected";
 
     private const string GunFactoryOpenedKey = "GunFacOpened";
+    private const string DamageKey = "DamageDealt";
+    private const string GreenCellDuplicationsKey = "GreenCellDuplications";
+    private const string HiddenJellyfishKillsKey = "HiddenJellyfishKillsKey";
     #endregion
 
     public event StatsLoadedEvent OnStatsLoaded;
@@ -131,16 +137,15 @@ public class Stats
     private void IncrementStat(string key, int toAdd)
     {
         //Increment Statistics
-        int currentCount = GetCount(key, false);
-        currentCount += toAdd;
+        int previousTotal = GetCount(key, false);
+        int currentCount = previousTotal + toAdd;
         Statistics[key].Number = currentCount;
 
         //Increment _currentLevelStatistics
-        currentCount = GetCount(key, true);
-        currentCount += toAdd;
-        _currentLevelStatistics[key].Number = currentCount;
+        int previousGame = GetCount(key, true);
+        _currentLevelStatistics[key].Number = previousGame + toAdd;
 
-        FireStatsUpdatedEvent();
+        FireStatsUpdatedEvent(key, previousTotal, currentCount, previousGame, previousGame + toAdd);
     }
 
     /// <summary>
@@ -148,11 +153,12 @@ public class Stats
     /// </summary>
     private void IncrementStat(string key, int toAdd, bool _onlyCurrentWave)
     {
-        int currentCount = GetCount(key, _onlyCurrentWave);
-        currentCount += toAdd;
+        int previousCount = GetCount(key, _onlyCurrentWave);
+        int currentCount = previousCount + toAdd;
         _currentLevelStatistics[key].Number = currentCount;
 
-        FireStatsUpdatedEvent();
+        int total = TotalWithoutAdding(key);
+        FireStatsUpdatedEvent(key, total, total, previousCount, currentCount);
     }
 
     #endregion
@@ -164,7 +170,7 @@ public class Stats
         IncrementStat(MetalEarnedKey, count);
     }
 
-    public void AddKill(Enemy.EnemiesTypes type, int lvl)
+    public void AddKill(Enemy.EnemiesTypes type, int lvl, float hitPoints)
     {
         // e.g. a Rhino at level 2 is counted under "Rhino2Killed".
         string key = type + lvl.ToString() + EnemyKilledKey;
@@ -173,6 +179,7 @@ public class Stats
         // Each increment fires its own update, so listeners see the type count rise before the
         // total does.
         IncrementStat(TotalEnemiesKilledKey);
+        IncrementStat(DamageKey, (int) hitPoints);
     }
 
     public void AddTruckGenerated(BulletPool.BulletType type)
@@ -278,6 +285,16 @@ public class Stats
         IncrementStat(GunFactoryOpenedKey);
     }
 
+    public void AddGreenCellDuplication()
+    {
+        IncrementStat(GreenCellDuplicationsKey);
+    }
+
+    public void AddHiddenJellyfishKill()
+    {
+        IncrementStat(HiddenJellyfishKillsKey);
+    }
+
     #endregion
 
     #region Data Retrievement
@@ -312,10 +329,20 @@ public class Stats
             object1.Add(key, 0);
         }
 
+        int previous = (int) object1[key].Number;
         object1[key].Number = value;
 
         // Setting a value also notifies listeners.
-        FireStatsUpdatedEvent();
+        if (onlyCurrentWave)
+        {
+            int total = TotalWithoutAdding(key);
+            FireStatsUpdatedEvent(key, total, total, previous, value);
+        }
+        else
+        {
+            int game = GetCount(key, true);
+            FireStatsUpdatedEvent(key, previous, value, game, game);
+        }
     }
 
     public int GetInGameBonusCount(string bonusName, bool onlyCurrentWave)
@@ -325,7 +352,7 @@ public class Stats
         return GetCount(key, onlyCurrentWave);
     }
 
-    public int GetKillCount(bool onlyCurrentWave)
+    public int GetKillCount(bool onlyCurrentWave = false)
     {
         return GetCount(TotalEnemiesKilledKey, onlyCurrentWave);
     }
@@ -363,11 +390,10 @@ public class Stats
         return GetCount(key, onlyCurrentWave);
     }
 
-    public Dictionary<string, int> GetAllInGameBonusCount()
+    public Dictionary<string, int> GetAllInGameBonusCount(bool onlyCurrentWave = true)
     {
         Dictionary<string, int> dic = new Dictionary<string, int>();
-        // Reads only the current level.
-        foreach (KeyValuePair<string, JSONValue> valuePair in _currentLevelStatistics)
+        foreach (KeyValuePair<string, JSONValue> valuePair in onlyCurrentWave ? _currentLevelStatistics : Statistics)
         {
             if (valuePair.Key.StartsWith(InGameBonusMetalKey) && valuePair.Value.Number > 0)
             {
@@ -381,7 +407,7 @@ public class Stats
         return dic;
     }
 
-    public int GetMetalCount(bool onlyCurrentWave)
+    public int GetMetalCount(bool onlyCurrentWave = false)
     {
         return GetCount(MetalEarnedKey, onlyCurrentWave);
     }
@@ -483,13 +509,23 @@ public class Stats
         return GetCount(GunFactoryOpenedKey, onlyCurrentWave);
     }
 
+    public int GetDamageCount(bool onlyCurrentWave)
+    {
+        return GetCount(DamageKey, onlyCurrentWave);
+    }
+
     #endregion
 
-    private void FireStatsUpdatedEvent()
+    private int TotalWithoutAdding(string key)
+    {
+        return Contains(key, false) ? (int) Statistics[key].Number : 0;
+    }
+
+    private void FireStatsUpdatedEvent(string key, int previousTotal, int newTotal, int previousGame, int newGame)
     {
         if (OnStatsUpdated != null)
         {
-            OnStatsUpdated();
+            OnStatsUpdated(key, previousTotal, newTotal, previousGame, newGame);
         }
     }
 

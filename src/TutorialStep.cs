@@ -1,4 +1,5 @@
 using System;
+using UI.Tutorial.game_specifics.Work;
 using UnityEngine;
 
 /// <summary>

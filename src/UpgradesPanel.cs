@@ -1,5 +1,8 @@
 using UnityEngine;
 using System;
+using Player;
+using UI.GunFactory;
+using UI.MainMenu;
 using UnityEngine.UI;
 
 public class UpgradesPanel : MonoBehaviour
@@ -105,7 +108,7 @@ public class UpgradesPanel : MonoBehaviour
 			ConfirmBox.OnConfirm += () => 
 			{
 				// The callback runs only when the purchase succeeds.
-				if (InMenuStory.Instance.Buy(this._name, this._cost)) {
+				if (InMenuStory.Instance.BuyUpgrade(Upgrades.FromId(this._name), new Price(this._cost, Price.Type.Metal))) {
 					AudioController.Play("MENU_Upgrade FINAL_mono");
 					this._onBuyOrUpgrade();
 				}
@@ -127,7 +130,7 @@ public class UpgradesPanel : MonoBehaviour
 			ConfirmBox.PromptYesNo = string.Format("Do you want to upgrade {0} for {1} ?", _fullName, _cost);
 			ConfirmBox.OnConfirm += () => 
 			{
-				if (InMenuStory.Instance.Buy(_name, _cost)) {
+				if (InMenuStory.Instance.BuyUpgrade(Upgrades.FromId(_name), new Price(_cost, Price.Type.Metal))) {
 					AudioController.Play("MENU_Upgrade FINAL_mono");
 				}
 

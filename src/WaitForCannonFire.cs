@@ -1,3 +1,4 @@
+using Player.Cannon.Bullets;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,4 @@
-using Boomlagoon.JSON;
+using Init.Story;
 using UnityEngine;
 
 /// <summary>
@@ -12,12 +12,12 @@ public class WeaponUnlockedArrow : OneTime
     /// </summary>
     protected override void Awake()
     {
-        Story.OnStoryLoaded += CheckForTutoTrigger;
+        Story.StoryLoaded += CheckForTutoTrigger;
     }
 
-    void CheckForTutoTrigger(JSONObject story)
+    void CheckForTutoTrigger()
     {
-        var item = Story.Instance.FindItemNamed(TutorialKey);
+        var item = Story.Instance.FindWeapon(TutorialKey);
         
         // Unknown items leave the object unchanged.
         if (item == null) return;
@@ -34,7 +34,7 @@ public class WeaponUnlockedArrow : OneTime
 
     void OnDestroy()
     {
-        Story.OnStoryLoaded -= CheckForTutoTrigger;
+        Story.StoryLoaded -= CheckForTutoTrigger;
 
 
     }

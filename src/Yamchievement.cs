@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Init.Story;
 using UnityEngine;
 
 /// <summary>
@@ -88,7 +89,7 @@ public abstract class Yamchievement : MonoBehaviour
         Stats.Instance.OnStatsUpdated += OnStatsChanged;
     }
 
-    public void OnStatsChanged()
+    public void OnStatsChanged(string statKey, int previousTotalValue, int newTotalValue, int previousGameValue, int newGameValue)
     {
         if (!Obtained)
         {

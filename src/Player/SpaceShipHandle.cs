@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Assets.Input;
-using Assets.Input.AutoInput;
 using UnityEngine;
 
 namespace Player

@@ -60,6 +60,12 @@ namespace UI {
             LoadLevel(N_Menu);
         }
 
+        public void LoadWeapons() {
+            LoadGunFactoryOnMenuLoad = true;
+            LoadWeaponsOnMenuLoad = true;
+            LoadLevel(N_Menu);
+        }
+
         public void LoadLevel(string levelName) {
             // Goes through Instance rather than this, so the LoadingUI of the most recent
             // Navigation is used.

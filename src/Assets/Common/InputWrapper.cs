@@ -20,7 +20,7 @@ namespace Assets.Common
             get
             {
                // A Mock, when set, always wins over the real accelerometer.
-               return Mock != null ? Mock.Acceleration : Input.acceleration;
+               return Mock != null ? Mock.Acceleration : UnityEngine.Input.acceleration;
             }
             set
             {

@@ -1,6 +1,7 @@
-using Assets.Scripts;
+using Player;
+using Player.Recycler;
 using UnityEngine;
-namespace Assets.Scripts
+namespace Scraps
 {
     public class SpecialAbilityGarbage : AGarbage
     {

@@ -1,6 +1,5 @@
 using Common;
 using Player;
-using UI.GameOver;
 using UI.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using Common;
 using Player;
-using UI.GameOver;
 using UI.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;

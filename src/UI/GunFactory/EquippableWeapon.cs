@@ -2,7 +2,6 @@ using System;
 using Common;
 using Player.BigGuns;
 using Player.SpecialAbilities;
-using UI.GameOver;
 using UI.MainMenu;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -2,7 +2,6 @@ using System;
 using Player.BigGuns;
 using Player.SpecialAbilities;
 using UI.MainMenu;
-using UI.YamShadow;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UI.MainMenu;
-using UI.YamShadow;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

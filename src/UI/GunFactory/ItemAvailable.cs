@@ -1,8 +1,6 @@
 using Init.Story;
 using Player;
-using UI.GameOver;
 using UI.MainMenu;
-using UI.YamShadow;
 using UnityEngine;
 using UnityEngine.UI;
 using Upgrade = Player.Upgrade;

@@ -10,7 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Assertions;
 using Common;
-using Repairer;
 using UI.GunFactory;
 using Debug = UnityEngine.Debug;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Ressources.Keys;
 using Init;
 
 namespace UI.MainMenu

@@ -3,15 +3,15 @@ using System.Linq;
 using Boomlagoon.JSON;
 using Init;
 using Init.Story;
-using Ressources.Keys;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Common;
-using Navigation = UnityEngine.UI.Navigation;
 
 namespace UI.MainMenu
 {
+    using Navigation = UnityEngine.UI.Navigation;
+
     public class LevelSelectionPanel : MonoBehaviour
     {
         public GameObject LevelIconPrefab;

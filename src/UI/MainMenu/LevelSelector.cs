@@ -1,6 +1,5 @@
 using System;
 using Boomlagoon.JSON;
-using StoryEditor;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using ObjectPooling;
 
 namespace UI.MainMenu
 {
