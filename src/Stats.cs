@@ -222,7 +222,7 @@ public class Stats
         IncrementStat(BulletHitKey);
         IncrementStat(HitStreakKey, 1, true);
 
-        int curStreak = GetCurrentStreak() + 1;
+        int curStreak = GetCurrentStreak();
         int max = GetMaxStreak(true);
 
         // The all-time maximum is only checked when the level maximum grows.
