@@ -12,6 +12,10 @@ namespace UnityEngine
         /// <summary>Seconds of game time in one frame at a time scale of 1.</summary>
         public const float FrameTime = 0.02f;
 
+        /// <summary>Builds what a scene holds, given its name, when the scene loads: after the objects
+        /// of the previous scene are destroyed and before sceneLoaded is raised.</summary>
+        public static Action<string> BuildScene { get; set; }
+
         /// <summary>Whether Debug.Log lines are echoed to the console.</summary>
         public static bool EchoLog { get; set; } = true;
 
@@ -79,6 +83,7 @@ namespace UnityEngine
         public static void Reset()
         {
             Runtime.Reset();
+            BuildScene = null;
             Input.Clear();
             PlayerPrefs.Forget();
             SceneManagement.SceneManager.Clear();

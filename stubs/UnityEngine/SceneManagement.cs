@@ -69,6 +69,7 @@ namespace UnityEngine.SceneManagement
             }
             Runtime.DestroySceneForLoad();
             _active = new Scene(sceneName, BuildScenes.IndexOf(sceneName));
+            Host.BuildScene?.Invoke(sceneName);
             sceneLoaded?.Invoke(_active, LoadSceneMode.Single);
             Runtime.LevelWasLoaded(_active.buildIndex);
         }

@@ -11,20 +11,84 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    public delegate void UnityAction<T0>(T0 arg0);
+
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public class UnityEvent
+    /// <summary>A call wired in a scene or prefab: a method of an object, kept when the object is copied.</summary>
+    [System.Serializable]
+    public class PersistentCall
+    {
+        public Object Target;
+        public string MethodName;
+
+        internal void Invoke(object argument)
+        {
+            var method = Target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                .First(m => m.Name == MethodName && m.GetParameters().Length <= 1);
+            method.Invoke(Target, method.GetParameters().Length == 0 ? null : new[] { argument });
+        }
+    }
+
+    [System.Serializable]
+    public class UnityEventBase
+    {
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        /// <summary>Wires a method of a scene object, as the editor does; copies of the object keep it.</summary>
+        protected void AddPersistentCall(System.Delegate call)
+        {
+            var target = call.Target as Object ?? throw new System.ArgumentException("A persistent call needs a method of an engine object");
+            m_PersistentCalls.Add(new PersistentCall { Target = target, MethodName = call.Method.Name });
+        }
+
+        protected void InvokePersistentCalls(object argument)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                if (call.Target != null)
+                {
+                    call.Invoke(argument);
+                }
+            }
+        }
+    }
+
+    [System.Serializable]
+    public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
         public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+        public void AddPersistentListener(UnityAction call) => AddPersistentCall(call);
 
         public void Invoke()
         {
+            InvokePersistentCalls(null);
             foreach (var listener in _listeners.ToArray())
             {
                 listener();
+            }
+        }
+    }
+
+    [System.Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
+        public void AddPersistentListener(UnityAction<T0> call) => AddPersistentCall(call);
+        public void AddPersistentListener(UnityAction call) => AddPersistentCall(call);
+
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistentCalls(arg0);
+            foreach (var listener in _listeners.ToArray())
+            {
+                listener(arg0);
             }
         }
     }
@@ -209,29 +273,54 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        [System.Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     public class Toggle : Selectable
     {
+        [System.Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
         [SerializeField] private bool m_IsOn;
         [SerializeField] private ToggleGroup m_Group;
+        [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
-        /// <summary>Turning a grouped toggle on turns the others of its group off.</summary>
+        /// <summary>What the scene wires to the toggle, told of each change of its state.</summary>
+        public ToggleEvent onValueChanged => m_OnValueChanged;
+
+        /// <summary>Turning a grouped toggle on turns the others of its group off first.</summary>
         public bool isOn
         {
             get { return m_IsOn; }
             set
             {
+                if (m_IsOn == value)
+                {
+                    return;
+                }
                 m_IsOn = value;
                 if (value && m_Group != null)
                 {
                     m_Group.TurnOthersOff(this);
                 }
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        private void OnEnable()
+        {
+            if (m_Group != null && !m_Group.Toggles.Contains(this))
+            {
+                m_Group.Toggles.Add(this);
             }
         }
 
