@@ -1,4 +1,6 @@
+using UI.GunFactory;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Tests
 {
@@ -25,5 +27,16 @@ namespace Tests
         public static T Add<T>(GameObject parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
 
         public static T Named<T>(string name) where T : Object, new() => new T { name = name };
+
+        public static ConfirmBox ConfirmBox(GameObject parent)
+        {
+            var box = Add<ConfirmBox>(parent, "ConfirmBox");
+            box.PromptLabel = Add<Text>(box.gameObject, "Prompt");
+            box.YesButton = Add<Button>(box.gameObject, "Yes").gameObject;
+            box.NoButton = Add<Button>(box.gameObject, "No").gameObject;
+            box.CloseButton = Add<Button>(box.gameObject, "Close").gameObject;
+            box.gameObject.SetActive(false);
+            return box;
+        }
     }
 }

@@ -71,12 +71,7 @@ namespace Tests
             Story.DefendButtonAnimator = Defend.GetComponent<Animator>();
 
             var canvas = (RectTransform)Root.transform;
-            ConfirmBox = Build.Add<ConfirmBox>(Root, "ConfirmBox");
-            ConfirmBox.PromptLabel = Build.Add<Text>(ConfirmBox.gameObject, "Prompt");
-            ConfirmBox.YesButton = Build.Add<Button>(ConfirmBox.gameObject, "Yes").gameObject;
-            ConfirmBox.NoButton = Build.Add<Button>(ConfirmBox.gameObject, "No").gameObject;
-            ConfirmBox.CloseButton = Build.Add<Button>(ConfirmBox.gameObject, "Close").gameObject;
-            ConfirmBox.gameObject.SetActive(false);
+            ConfirmBox = Build.ConfirmBox(Root);
 
             GunFactoryMenu = Build.Add<GunFactoryMenu>(Root, "GunFactory");
             GunFactoryMenu.Positioner = GunFactoryMenu.gameObject.AddComponent<MenuMultiPositioner>();

@@ -124,6 +124,8 @@ namespace Player
             RotatingGravity.Instance.OnGravityVacuums += StartVacuuming;
 
             VacuumSprite.SetActive(false);
+
+            EquipWeapons(ABigGun.SelectedBigGun, ASpecialAbility.SelectedSpecialAbility);
             
             AudioController.Play("Game");
 
