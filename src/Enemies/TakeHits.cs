@@ -25,7 +25,7 @@ namespace Enemies {
 		/// </summary>
 		/// <param name="damage">Damage.</param>
 		public float Touched(float damage) {
-			if (HitPoints < 0) {
+			if (HitPoints <= 0) {
 				return 0;
 			}
 

@@ -48,6 +48,7 @@ namespace UnityEngine
         /// <summary>Delivers a collision to both objects, each told of the other.</summary>
         public static void Collide(GameObject a, GameObject b)
         {
+            Runtime.RunStarts();
             if (CanTouch(a, b))
             {
                 Runtime.SendMessage(a, "OnCollisionEnter2D", new Collision2D(b));
@@ -55,9 +56,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A contact is delivered only between live objects with enabled colliders, as physics would.</summary>
+        /// <summary>A contact is delivered only between live objects with enabled colliders, as physics
+        /// would, and after the objects' scripts have started.</summary>
         private static void Contact(GameObject a, GameObject b, string message)
         {
+            Runtime.RunStarts();
             if (CanTouch(a, b))
             {
                 Runtime.SendMessage(a, message, b.GetComponent<Collider2D>());

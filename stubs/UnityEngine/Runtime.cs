@@ -203,7 +203,7 @@ namespace UnityEngine
             }
         }
 
-        private static void RunStarts()
+        internal static void RunStarts()
         {
             foreach (var behaviour in LiveBehaviours())
             {
