@@ -39,6 +39,7 @@ namespace Tests
         public readonly EndGameUI EndGame;
         public readonly MarksGenerator Marks;
         public readonly Timeline Timeline;
+        public readonly WeaponsAmmoGauge Gauge;
         public readonly GameObject Scrap;
         private readonly GameObject _explosion;
         private readonly Dictionary<string, GameObject> _enemies = new Dictionary<string, GameObject>();
@@ -124,6 +125,16 @@ namespace Tests
             Ship.BigGunButton = Build.Add<Toggle>(Root, "BigGunButton");
             Ship.CannonCooldown = 0.1f;
             Build.Add<SpaceShipHandle>(shipObject, "Handle").Player = Ship;
+            ArmShip();
+
+            var bonuses = Build.Add<ActionBonusGiver>(Root, "Bonuses");
+            bonuses.BonusTextPrefab = Build.Root("BonusText", true);
+            bonuses.BonusTextPrefab.AddComponent<Text>();
+            Host.Prefab(bonuses.BonusTextPrefab);
+            bonuses.BonusPrefab = Scrap;
+            bonuses.TextParent = bonuses.transform;
+            bonuses.ScrapsPoolSize = 4;
+            bonuses.InstancesPerSecond = 10f;
 
             Build.Child(Root, "SpawnLowerBound").transform.position = new Vector3(9f, -3f);
             Build.Child(Root, "SpawnUpperBound").transform.position = new Vector3(9f, 3f);
@@ -139,6 +150,11 @@ namespace Tests
                 rhino.HighSpeedFactor = 2f;
             }));
             Timeline = Build.Add<Image>(Root, "Timeline").gameObject.AddComponent<Timeline>();
+            Gauge = Build.Add<WeaponsAmmoGauge>(Root, "WeaponsGauge");
+            Gauge.GaugePanel = (RectTransform)Build.Child(Gauge.gameObject, "Panel", true).transform;
+            Gauge.BigGunAmmoFill = Build.Add<Image>(Gauge.gameObject, "BigGun");
+            Gauge.SpecialAbilityAmmoFill = Build.Add<Image>(Gauge.gameObject, "SpecialAbility");
+            Gauge.AmmoTypeImage = Build.Add<Toggle>(Gauge.gameObject, "Connected");
 
             Marks = Build.Add<MarksGenerator>(Root, "Marks");
             EndGame = EndGameScreen(Marks);
@@ -155,6 +171,83 @@ namespace Tests
         }
 
         public GameObject Enemy(string name) => _enemies[name];
+
+        /// <summary>Every big gun and special ability sits on the ship, disabled; it equips the saved ones.</summary>
+        private void ArmShip()
+        {
+            var ship = Ship.gameObject;
+            var muzzle = Ship.Muzzle;
+            var sprite = Build.Named<Sprite>("sprite");
+            GameObject Reward<T>() where T : AGarbage
+            {
+                var reward = Build.Root(typeof(T).Name + "Reward");
+                Build.Child(reward, "Crate").AddComponent<T>().gameObject.AddComponent<BoxCollider2D>();
+                return Host.Prefab(reward);
+            }
+
+            var laser = ship.AddComponent<Player.BigGuns.Laser.Laser>();
+            laser.Muzzle = muzzle;
+            laser.CostPerSecond = 10f;
+            laser.LaserShotVisual = Prefab("LaserBeam", typeof(SpriteRenderer));
+            laser.LaserShotVisual.GetComponent<SpriteRenderer>().sprite = sprite;
+            laser.LaserHitPrefab = _explosion;
+            var vulcain = ship.AddComponent<Player.BigGuns.VulcainGun.VulcainGun>();
+            vulcain.Muzzle = vulcain.BulletOrigin = muzzle;
+            vulcain.BulletPool = Pool;
+            vulcain.FiringAngles = new[] { 0f, 10f, -10f };
+            var tesla = ship.AddComponent<Player.BigGuns.TeslaGun.TeslaGun>();
+            tesla.HitPrefab = _explosion;
+            tesla.FreezeTime = 1f;
+            var supershot = ship.AddComponent<Player.BigGuns.Supershot.Supershot>();
+            supershot.Muzzle = muzzle;
+            supershot.SuperShotBulletPrefab = BulletPrefab<RegularBullet>();
+            var atomic = ship.AddComponent<Player.BigGuns.AtomicNode.AtomicNode>();
+            atomic.Muzzle = muzzle;
+            var bomb = Build.Root("AtomicBomb");
+            bomb.AddComponent<Rigidbody2D>();
+            bomb.AddComponent<BoxCollider2D>();
+            bomb.AddComponent<Animator>();
+            bomb.AddComponent<SpriteRenderer>().sprite = sprite;
+            bomb.AddComponent<TriggerExplosion>().Radius = 50f;
+            atomic.BulletPrefab = bomb.AddComponent<Player.BigGuns.AtomicNode.AtomicBomb>();
+            atomic.BulletPrefab.ScreenTravelTime = new Vector2(2f, 0f);
+            atomic.BulletPrefab.ExplosionAnimation = _explosion;
+            atomic.BulletPrefab.DestroyWhenExplode = true;
+            Host.Prefab(bomb);
+            foreach (var gun in new Player.AWeapon[] { laser, vulcain, tesla, supershot, atomic })
+            {
+                gun.RewardPrefab = Reward<BigGunGarbage>();
+            }
+
+            var blast = ship.AddComponent<Player.SpecialAbilities.Blast.Blast>();
+            var blastAction = Build.Root("Blast");
+            blastAction.AddComponent<SpriteRenderer>();
+            var action = blastAction.AddComponent<Player.SpecialAbilities.Blast.BlastAction>();
+            action.LeftAngle = 30f;
+            action.RightAngle = 60f;
+            action.BlastAmmoPrefab = Reward<AmmoGarbage>();
+            blast.BlastPrefab = Host.Prefab(blastAction);
+            var jammer = ship.AddComponent<Player.SpecialAbilities.Jammer.Jammer>();
+            jammer.WavePrefab = _explosion;
+            var napalm = ship.AddComponent<Player.SpecialAbilities.NapalmShot.NapalmShot>();
+            napalm.CloudTime = 1f;
+            napalm.NapalmPrefab = Prefab("Napalm", typeof(BoxCollider2D), typeof(Animator));
+            var cloud = napalm.NapalmPrefab.AddComponent<Player.SpecialAbilities.NapalmShot.NapalmCloud>();
+            cloud.Interval = 0.1f;
+            cloud.ExplosionPrefab = _explosion;
+            ship.AddComponent<Player.SpecialAbilities.SuperFreeze.SuperFreeze>();
+            var secondWall = ship.AddComponent<Player.SpecialAbilities.SecondWall.SecondWall>();
+            secondWall.WallPrefab = Prefab("SecondWall", typeof(BoxCollider2D)).AddComponent<Player.SpecialAbilities.SecondWall.TheSecondWall>();
+            secondWall.WallPrefab.transform.position = new Vector3(-4f, 0f);
+            foreach (var ability in new Player.AWeapon[] { blast, jammer, napalm, secondWall, ship.GetComponent<Player.SpecialAbilities.SuperFreeze.SuperFreeze>() })
+            {
+                ability.RewardPrefab = Reward<SpecialAbilityGarbage>();
+            }
+            foreach (var weapon in ship.GetComponents<Player.AWeapon>())
+            {
+                weapon.enabled = false;
+            }
+        }
 
         /// <summary>Docks the ship at the base, as moving it into the reload zone does.</summary>
         public void Dock()
