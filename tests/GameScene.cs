@@ -344,6 +344,10 @@ namespace Tests
             ui.CentralPanel = Build.Child(screen, "Central");
             ui.ButtonPanel = Build.Child(screen, "Buttons");
             ui.GameOverText = Build.Child(screen, "GameOver");
+            foreach (var panel in new[] { ui.TopPanel, ui.CentralPanel, ui.ButtonPanel })
+            {
+                panel.SetActive(false);
+            }
 
             var bonuses = Build.Add<IGBTextSwitch>(ui.CentralPanel, "Bonuses");
             Switch(bonuses);
