@@ -189,7 +189,7 @@ namespace Tests
             Host.RunSeconds(1.5f);
             Assert.False(shell.Shield.activeSelf);
             Assert.True(game.Ship.Jammed);
-            Assert.True(game.LivingEnemies.Any(e => e.transform.Cast<Transform>().Any(c => c.name.StartsWith("EnemyShield"))));
+            Assert.Contains(game.LivingEnemies, e => e.transform.Cast<Transform>().Any(c => c.name.StartsWith("EnemyShield")));
             Host.RunSeconds(1f);
             Assert.False(game.Ship.Jammed);
         }

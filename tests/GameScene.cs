@@ -26,7 +26,7 @@ namespace Tests
     /// </summary>
     internal class GameScene
     {
-        public readonly GameObject Root = Build.Root("Game", true);
+        public readonly GameObject Root;
         public readonly InGameStory Story;
         public readonly Navigation Navigation;
         public readonly YAMGEnemiesSpawn Spawns;
@@ -46,6 +46,8 @@ namespace Tests
 
         public GameScene(string level = "main_wall_1")
         {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Navigation.N_Game);
+            Root = Build.Root("Game", true);
             LevelSelector.SelectedLevel = level;
             var camera = Build.Child(Root, "Main Camera");
             camera.tag = "MainCamera";

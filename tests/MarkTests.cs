@@ -13,9 +13,10 @@ namespace Tests
 {
     public class MarkTests : GameTest
     {
-        private static MarkData Data(GameObject parent, string name, int amountForReward, int metal, int gems)
+        private static MarkData Data(string name, int amountForReward, int metal, int gems)
         {
-            var data = Build.Add<MarkData>(parent, name);
+            var data = Build.Root(name).AddComponent<MarkData>();
+            Host.Prefab(data.gameObject);
             data.Id = "mark_" + name;
             data.Name = name;
             data.AmountForReward = amountForReward;
@@ -31,8 +32,8 @@ namespace Tests
             var sniper = generator.gameObject.AddComponent<SniperMark>();
             sniper.ShotsNeeded = 3;
             sniper.ShotsForNextLevel = 10;
-            sniper.DataPrefab = Data(generator.gameObject, "Sniper", 1, 100, 0);
-            generator.gameObject.AddComponent<SpendthriftMark>().DataPrefab = Data(generator.gameObject, "Spendthrift", 3, 0, 5);
+            sniper.DataPrefab = Data("Sniper", 1, 100, 0);
+            generator.gameObject.AddComponent<SpendthriftMark>().DataPrefab = Data("Spendthrift", 3, 0, 5);
             generator.gameObject.SetActive(true);
             Host.RunFrames(1);
             var distributions = 0;
@@ -64,7 +65,7 @@ namespace Tests
             var filler = Build.Child(menu.Root, "Rewards", true).AddComponent<RewardsViewFiller>();
             filler.gameObject.AddComponent<GridLayoutGroup>().constraintCount = 2;
             filler.gameObject.AddComponent<Common.GridLayoutExpender>();
-            filler.MarkDataList = generator.GetComponents<Mark>().Select(mark => mark.DataPrefab).ToArray();
+            filler.MarkDataList = new[] { sniper.DataPrefab, generator.GetComponent<SpendthriftMark>().DataPrefab };
             filler.TopNavigationItem = menu.Defend;
             filler.RewardViewPrefab = RewardView();
             var panel = filler.DescriptionPanel = Build.Add<RewardDescriptionPanel>(menu.Root, "Description");

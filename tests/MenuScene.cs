@@ -12,7 +12,7 @@ namespace Tests
     /// button, and the menu selector with the gun factory and the rewards panels.</summary>
     internal class MenuScene
     {
-        public readonly GameObject Root = Build.Root("MainMenu", true);
+        public readonly GameObject Root;
         public readonly Navigation Navigation;
         public readonly InMenuStory Story;
         public readonly WallSelector[] Walls;
@@ -24,6 +24,8 @@ namespace Tests
         /// <summary>The objects that come first in the scene are made by <paramref name="first"/>.</summary>
         public MenuScene(System.Action<GameObject> first = null)
         {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Navigation.N_Menu);
+            Root = Build.Root("MainMenu", true);
             first?.Invoke(Root);
             Navigation = Build.Add<Navigation>(Root, "Navigation");
             var levelIcon = LevelIcon(false);

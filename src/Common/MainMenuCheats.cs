@@ -40,6 +40,17 @@ namespace Common
             cheatCodes.AddLast(new CheatCode("reload", RestartGame));
         }
 
+        private void Update()
+        {
+            foreach (var key in Input.inputString)
+            {
+                foreach (var cheatCode in cheatCodes)
+                {
+                    cheatCode.Input(key.ToString(), Time.time);
+                }
+            }
+        }
+
         private static void LevelCheat(LevelSelector.Completion completion)
         {
             InMenuStory.Instance.CheatCurrentLevelCompletion(completion);

@@ -83,7 +83,6 @@ namespace UnityEngine
         private static readonly HashSet<string> ButtonsHeld = new HashSet<string>();
         private static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         private static bool _mouseHeld;
-        private static bool _keepFrame;
 
         public static string inputString { get; private set; } = string.Empty;
         public static Vector3 mousePosition { get; private set; }
@@ -99,13 +98,11 @@ namespace UnityEngine
         internal static void PressKey(string name)
         {
             KeysDown.Add(name.ToLowerInvariant());
-            _keepFrame = true;
         }
 
         internal static void Type(string text)
         {
             inputString += text;
-            _keepFrame = true;
         }
 
         internal static void SetButton(string name, bool held)
@@ -118,7 +115,6 @@ namespace UnityEngine
             {
                 ButtonsUp.Add(name);
             }
-            _keepFrame = true;
         }
 
         internal static void SetAxis(string name, float value) => Axes[name] = value;
@@ -134,11 +130,6 @@ namespace UnityEngine
         /// <summary>Presses last for the frame that follows them.</summary>
         internal static void NextFrame()
         {
-            if (_keepFrame)
-            {
-                _keepFrame = false;
-                return;
-            }
             KeysDown.Clear();
             ButtonsDown.Clear();
             ButtonsUp.Clear();
@@ -154,7 +145,6 @@ namespace UnityEngine
             Axes.Clear();
             inputString = string.Empty;
             _mouseHeld = false;
-            _keepFrame = false;
             acceleration = Vector3.zero;
         }
     }

@@ -350,10 +350,10 @@ namespace UI.MainMenu
                     Progression.Add(id, level);
                     Debug.Log("Setting " + upgrade + " to " + level);
                 }
-                else if (level < 0 && maxUpgrade + level - 1 >= 0)
+                else if (level < 0 && maxUpgrade + level >= 0)
                 {
-                    Progression.Add(id, maxUpgrade + level - 1);
-                    Debug.Log("Setting " + upgrade + " to " + (maxUpgrade + level - 1));
+                    Progression.Add(id, maxUpgrade + level);
+                    Debug.Log("Setting " + upgrade + " to " + (maxUpgrade + level));
                 }
             }
 
