@@ -25,23 +25,8 @@ namespace Tests
         }
 
         /// <summary>A scene object set up as the given enemy kind, whose parts the caller adds before it wakes.</summary>
-        private static T Part<T>(GameScene game, GameObject parent, string name, Enemy.EnemiesTypes type, float hitPoints) where T : ExplodingPiecesEnemy
-        {
-            var go = Build.Child(parent, name);
-            go.tag = "enemy";
-            go.AddComponent<Rigidbody2D>();
-            go.AddComponent<BoxCollider2D>();
-            go.AddComponent<SpriteRenderer>();
-            go.AddComponent<Animator>();
-            var enemy = go.AddComponent<T>();
-            enemy.Type = type;
-            enemy.HitPointsFactor = hitPoints;
-            enemy.ScreenTravelTimeFactor = 1f;
-            enemy.Explosion = game.Enemy("Moskito").GetComponent<ExplodingPiecesEnemy>().Explosion;
-            enemy.PiecePrefabs = new[] { game.Scrap.GetComponent<AGarbage>() };
-            enemy.NumberOfPieces = 1;
-            return enemy;
-        }
+        private static T Part<T>(GameScene game, GameObject parent, string name, Enemy.EnemiesTypes type, float hitPoints) where T : ExplodingPiecesEnemy =>
+            game.MakeEnemy<T>(Build.Child(parent, name), type, hitPoints);
 
         [Fact]
         public void ShootingAnEnemyUntilItDiesDropsItsScrapAndCountsTheKill()

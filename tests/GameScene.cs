@@ -271,6 +271,16 @@ namespace Tests
         public GameObject Enemy<T>(string name, Enemies.Enemy.EnemiesTypes type, float hitPoints, System.Action<T> setUp = null) where T : ExplodingPiecesEnemy
         {
             var go = Build.Root(name);
+            var enemy = MakeEnemy<T>(go, type, hitPoints);
+            enemy.NumberOfPieces = 2;
+            setUp?.Invoke(enemy);
+            _enemies[name] = Host.Prefab(go);
+            return go;
+        }
+
+        /// <summary>Makes the object an enemy of the given kind, with a body, an explosion and scrap.</summary>
+        public T MakeEnemy<T>(GameObject go, Enemies.Enemy.EnemiesTypes type, float hitPoints) where T : ExplodingPiecesEnemy
+        {
             go.tag = "enemy";
             go.AddComponent<Rigidbody2D>();
             go.AddComponent<BoxCollider2D>();
@@ -283,10 +293,8 @@ namespace Tests
             enemy.ScreenTravelTimeFactor = 1f;
             enemy.Explosion = _explosion;
             enemy.PiecePrefabs = new[] { Scrap.GetComponent<AGarbage>() };
-            enemy.NumberOfPieces = 2;
-            setUp?.Invoke(enemy);
-            _enemies[name] = Host.Prefab(go);
-            return go;
+            enemy.NumberOfPieces = 1;
+            return enemy;
         }
 
         public Spawn Spawner(string name, params GameObject[] levels)
