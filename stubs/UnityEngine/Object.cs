@@ -235,9 +235,9 @@ namespace UnityEngine
 
         public void BroadcastMessage(string methodName, object value)
         {
-            foreach (var go in new[] { this }.Concat(transform.GetComponentsInChildren<Transform>().Select(t => t.gameObject)).Distinct().ToArray())
+            foreach (var t in GetComponentsInChildren<Transform>())
             {
-                Runtime.SendMessage(go, methodName, value);
+                Runtime.SendMessage(t.gameObject, methodName, value);
             }
         }
 
