@@ -71,11 +71,12 @@ namespace Tests
         }
 
         [Fact]
-        public void TheExperimentalMenuListsTheLevelsTheServerHasAndPlaysTheOneChosen()
+        public void TheExperimentalMenuListsTheLevelsTheServerHasAndPlaysTheWavesOfTheOneChosen()
         {
             var server = Path.Combine(DataPath, "www");
             Directory.CreateDirectory(Path.Combine(server, "levels-api.example"));
             File.WriteAllText(Path.Combine(server, "levels-api.example", "index"), "swarm,ambush");
+            File.WriteAllText(Path.Combine(server, "levels-api.example", "swarm"), "[{\"enemy\": \"Rhino\", \"start\": 0, \"end\": 1, \"quantity\": 3}]");
             Environment.SetEnvironmentVariable(WWW.RootVariable, server);
             try
             {
@@ -95,6 +96,11 @@ namespace Tests
                 Assert.Equal("swarm", ExperimentalMenu.SelectedLevel);
                 Assert.Equal("experimental", LevelSelector.SelectedLevel);
                 Assert.Equal(UI.Navigation.N_Game, SceneManager.GetActiveScene().name);
+
+                var game = new GameScene(LevelSelector.SelectedLevel).Open();
+                Host.RunSeconds(1.5f);
+                Assert.Equal(3, game.LivingEnemies.Count());
+                Assert.All(game.LivingEnemies, enemy => Assert.Equal(Enemies.Enemy.EnemiesTypes.Rhino, enemy.Type));
             }
             finally
             {
