@@ -75,6 +75,7 @@ namespace Tests
             game.Base.RegenOverTime = 100f;
             Host.RunSeconds(1f);
             Assert.Equal(100f, MainBase.FinalBaseHealth);
+            Assert.Equal("wall100", wall.sprite.name);
             Assert.Equal(Color.white, game.Base.MainBaseLabel.color);
         }
 

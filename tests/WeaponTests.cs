@@ -125,6 +125,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AVulcainShotCarriesThePowerOfTheGunsLevel()
+        {
+            var game = Armed("bg_vulcain", 1, ABigGun.BigGunType.VULCAIN_GUN);
+            Fire(game, "VulcainIsLive");
+            Host.RunFrames(1);
+            var shot = Object.FindObjectsOfType<Bullet>().Single(b => b.gameObject.activeInHierarchy);
+            var rhino = game.Place("Rhino", new Vector3(3f, 0f));
+            Host.Trigger(shot.gameObject, rhino.gameObject);
+            Assert.Equal(2.5f, rhino.HitPoints);
+        }
+
+        [Fact]
         public void TheTimeFreezeStopsEveryEnemyAndTheSpawnsForItsPower()
         {
             var game = Armed("sa_freeze", 0, ability: ASpecialAbility.SpecialAbilities.TIMEFREEZE);

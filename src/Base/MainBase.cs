@@ -135,8 +135,8 @@ namespace Base
         {
             // Every write goes to PlayerPrefs, so the final value is available after the level
             // ends.
-            set { FinalBaseHealth = value;
-                var oldBaseHealth = (int)value;
+            set { var oldBaseHealth = (int)FinalBaseHealth;
+                FinalBaseHealth = value;
                 if ((int)value != oldBaseHealth)
                 {
                     WallDamage.SetHealth((int) value);

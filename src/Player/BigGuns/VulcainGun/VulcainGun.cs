@@ -68,11 +68,11 @@ namespace Player.BigGuns.VulcainGun
 				
 				var bullet = BulletPool.GetVulcainBullet();
 				
-				bullet.HitPoints = _bulletDamageFactor;
-				
 				bullet.transform.position = Muzzle.position;
 				bullet.transform.RotateAround(BulletOrigin.position, Vector3.forward, FiringAngles[_currentFiringAngleIndex]);
 				bullet.gameObject.SetActive(true);
+				
+				bullet.HitPoints = _bulletDamageFactor;
 				
 				// Wraps around the angle list; FiringAngles must not be empty.
 				_currentFiringAngleIndex = (_currentFiringAngleIndex + 1) % FiringAngles.Length;
