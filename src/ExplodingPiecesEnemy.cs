@@ -79,8 +79,8 @@ public class ExplodingPiecesEnemy : Enemy {
 			}
 		}
 
-		// With 12 pieces the size index is 3, capped at the enum's value count.
-		SmokeGenerator.ExplosionSize boomSize = (SmokeGenerator.ExplosionSize)Mathf.Min(Enum.GetValues(typeof(SmokeGenerator.ExplosionSize)).Length, NumberOfPieces / 4);
+		// With 12 pieces the size index is 3, capped at the enum's last value.
+		SmokeGenerator.ExplosionSize boomSize = (SmokeGenerator.ExplosionSize)Mathf.Min(Enum.GetValues(typeof(SmokeGenerator.ExplosionSize)).Length - 1, NumberOfPieces / 4);
 		SmokeGenerator.Explode(transform.position, boomSize);
 
 		// Only enemies with a hit point factor of 6 or more shake the screen.
@@ -91,8 +91,7 @@ public class ExplodingPiecesEnemy : Enemy {
 	}
 
 	private GameObject ChooseRandomPiece() {
-		// Random.value can return 1, which would index one past the end of the array.
-		return PiecePrefabs[(int)(Random.value * PiecePrefabs.Length)].gameObject;
+		return PiecePrefabs[Random.Range(0, PiecePrefabs.Length)].gameObject;
 	}
 
 	/// <summary>
@@ -115,6 +114,7 @@ public class ExplodingPiecesEnemy : Enemy {
 				}
 			}
 		}
+		Destroy(PreInstanciatedExplosion);
 		Destroy(gameObject);
 	}
 

@@ -27,6 +27,7 @@ public class Smoke : MonoBehaviour
 	public void Pop()
 	{
 		// Start death wait routine
+		StopCoroutine("StartLife");
 		StartCoroutine("StartLife");
 
 		// Variate speed

@@ -26,7 +26,7 @@ public class Flashing : MonoBehaviour {
 		if (_sprites == null)
 			return;
 		// StartCoroutine fails on an inactive object, so the flash is skipped then.
-		if (!gameObject.activeSelf)
+		if (!gameObject.activeInHierarchy)
 			return;
 		StartCoroutine(DoFlash());
 	}

@@ -18,8 +18,7 @@ public class TakeHits : MonoBehaviour {
 
 	public float Touched(float damage)
     {
-		// Health of exactly 0 still goes through here, and a hit then counts as another kill.
-		if (HitPoints < 0)
+		if (HitPoints <= 0)
 		    return 0;
         
         // Check overkills

@@ -44,6 +44,12 @@ namespace Tests
             Assert.Equal(1, Stats.Instance.GetKillCount(Enemy.EnemiesTypes.Rhino, 0, true));
             Assert.Equal(2, AGarbage.NbAmmoInstances);
             Assert.All(AGarbage.AllGarbages, scrap => Assert.Equal(1f, scrap.transform.position.y));
+
+            var swarm = (ExplodingPiecesEnemy)game.Place("Moskito", new Vector3(2f, -1f));
+            swarm.NumberOfPieces = 16;
+            var puffs = Levels.SmokeEffect.Smoke.orderIndex;
+            swarm.Touched(1f);
+            Assert.Equal(4, (Levels.SmokeEffect.Smoke.orderIndex - puffs + 100) % 100);
         }
 
         [Fact]

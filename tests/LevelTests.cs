@@ -56,6 +56,53 @@ namespace Tests
         }
 
         [Fact]
+        public void CancellingTheSpawnsSettlesAPendingItemWhoseEnemiesAreItsChildren()
+        {
+            var game = new GameScene(string.Empty);
+            var pair = Build.Root("Pair");
+            game.MakeEnemy<ExplodingPiecesEnemy>(Build.Child(pair, "Front"), Enemy.EnemiesTypes.Moskito, 1f);
+            game.MakeEnemy<ExplodingPiecesEnemy>(Build.Child(pair, "Back"), Enemy.EnemiesTypes.Moskito, 1f);
+            game.Spawner("Pair", Host.Prefab(pair));
+            game.Open();
+            var rhino = game.Place("Rhino", Vector3.zero);
+
+            game.Spawns.SpawnEnemies("Pair", 2, 10f, 20f);
+            game.Spawns.CancelAndKillSpawns();
+            rhino.Touched(rhino.HitPoints);
+            Host.RunFrames(2);
+            Assert.True(game.EndGame.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void CancellingTheSpawnsLeavesTheInactiveChildrenOfAnAppearedEnemyOutOfTheCount()
+        {
+            var game = new GameScene(string.Empty);
+            var brood = Build.Root("Brood");
+            game.MakeEnemy<ExplodingPiecesEnemy>(brood, Enemy.EnemiesTypes.SpiderMama, 1f);
+            game.MakeEnemy<ExplodingPiecesEnemy>(Build.Child(brood, "Baby"), Enemy.EnemiesTypes.SpiderBaby, 1f).gameObject.SetActive(false);
+            game.Spawner("Brood", Host.Prefab(brood));
+            game.Open();
+            game.Place("Rhino", Vector3.zero);
+            game.Spawns.SpawnEnemies("Brood", 1, 0f, 0.1f);
+            Host.RunSeconds(0.2f);
+            game.Spawns.CancelAndKillSpawns();
+
+            game.Spawns.SpawnEnemies("Moskito", 2, 1f, 3f);
+            Host.RunSeconds(2f);
+            foreach (var enemy in game.LivingEnemies)
+            {
+                enemy.Touched(enemy.HitPoints);
+            }
+            Host.RunFrames(2);
+            Assert.False(game.EndGame.gameObject.activeSelf);
+
+            Host.RunSeconds(1f);
+            game.LivingEnemies.Single().Touched(1f);
+            Host.RunFrames(2);
+            Assert.True(game.EndGame.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void SpawnersPlaceTheirEnemiesByTheirOwnRules()
         {
             var game = new GameScene();

@@ -183,6 +183,7 @@ namespace Tests
             game.Dock();
             Fire(game, "SpecialAbilityIsLive");
             Host.RunFrames(1);
+            var late = game.Place("Narval", new Vector3(3f, 0f));
             Assert.True(armour == null);
             Assert.Equal(speed / 2f, narval.GetComponent<Rigidbody2D>().velocity.x, 3);
             Assert.True(narval.GetComponent<Rigidbody2D>().velocity.y < 0f);
@@ -194,6 +195,7 @@ namespace Tests
 
             Host.RunSeconds(3.5f);
             Assert.Equal(speed, narval.GetComponent<Rigidbody2D>().velocity.x, 3);
+            Assert.Equal(speed, late.GetComponent<Rigidbody2D>().velocity.x, 3);
             Assert.False(game.Ship.CurrentSpecialAbility.InUse);
         }
 

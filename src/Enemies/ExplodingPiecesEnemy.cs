@@ -101,7 +101,7 @@ namespace Enemies {
                 }
             }
             // Smoke
-            SmokeGenerator.ExplosionSize explosionSize = (SmokeGenerator.ExplosionSize) Mathf.Min(System.Enum.GetValues(typeof(SmokeGenerator.ExplosionSize)).Length,
+            SmokeGenerator.ExplosionSize explosionSize = (SmokeGenerator.ExplosionSize) Mathf.Min(System.Enum.GetValues(typeof(SmokeGenerator.ExplosionSize)).Length - 1,
                 NumberOfPieces / 4);
             SmokeGenerator.Explode(transform.position, explosionSize);
             
@@ -117,8 +117,7 @@ namespace Enemies {
         }
 
         private GameObject ChooseRandomPiece() {
-            // Random.value is at most 1, so the index equals Length only when it is exactly 1.
-            return PiecePrefabs[(int) (Random.value * PiecePrefabs.Length)].gameObject;
+            return PiecePrefabs[Random.Range(0, PiecePrefabs.Length)].gameObject;
         }
 
         /// <summary>
@@ -142,6 +141,7 @@ namespace Enemies {
                     }
                 }
             }
+            Destroy(PreInstanciatedExplosion);
             Destroy(gameObject);
         }
 

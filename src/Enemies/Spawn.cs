@@ -83,6 +83,7 @@ namespace Enemies {
 
         public void SpawnOne() {
             SpawnOne(0);
+            YAMGEnemiesSpawn.Instance.EnemySpawned();
         }
 
         /// <summary>
@@ -129,10 +130,14 @@ namespace Enemies {
         }
 
         /// <summary>
-        /// Pending entries are dropped, then every ExplodingPiecesEnemy below this spawner,
-        /// inactive ones included, is dealt its full hit points.
+        /// Pending entries are settled and dropped, then every ExplodingPiecesEnemy below this
+        /// spawner, inactive ones included, is dealt its full hit points.
         /// </summary>
         public void CancelAndKillSpawn() {
+            // A pending entry never went through SpawnOneDelayed, so its count is settled here.
+            foreach (var pending in _waitingToSpawn) {
+                YAMGEnemiesSpawn.Instance.EnemySpawned();
+            }
             _waitingToSpawn.Clear();
             for (int i = 0; i < transform.childCount; i++) {
                 var children = transform.GetChild(i).GetComponentsInChildren<ExplodingPiecesEnemy>(true);
@@ -144,11 +149,6 @@ namespace Enemies {
                         continue; // already in explosion mode, leave it be
                     }
                     child.Touched(child.HitPoints);
-                    // An enemy still inactive here never went through SpawnOneDelayed, so its
-                    // pending count is settled here.
-                    if (!child.gameObject.activeSelf) {
-                        YAMGEnemiesSpawn.Instance.EnemySpawned();
-                    }
                 }
             }
             // Coroutines stop last, so enemies that had not yet appeared do not activate later.

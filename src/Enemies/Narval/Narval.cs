@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Enemies.Narval {
     public class Narval : ExplodingPiecesEnemy {
-
+        private bool _jammed;
 
         protected override void Awake() {
             base.Awake();
@@ -16,13 +16,18 @@ namespace Enemies.Narval {
         }
 
         private void Unjammed() {
-            // Jam halves the travel factor and unjam doubles it back, so they must come in pairs
-            // to restore the speed.
+            // Jam halves the travel factor and unjam doubles it back, only for a narval the jam
+            // slowed.
+            if (!_jammed) {
+                return;
+            }
+            _jammed = false;
             ScreenTravelTimeFactor *= 2f;
             RecomputeSpeed();
         }
 
         private void Jammed() {
+            _jammed = true;
             ScreenTravelTimeFactor /= 2f;
             RecomputeSpeed();
         }

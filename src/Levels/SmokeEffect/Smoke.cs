@@ -35,6 +35,7 @@ namespace Levels.SmokeEffect
         public void Pop()
         {
             // The coroutine deactivates the puff after LifeTime, whatever state Update is in.
+            StopCoroutine("StartLife");
             StartCoroutine("StartLife");
             var speed = Variate(Speed, SpeedVariation);
             GetComponent<Rigidbody2D>().velocity = speed;
