@@ -69,8 +69,7 @@ public class BigShell : ABoss
     {
         Animator.SetBool("FireState", true);
 
-        // Random.value can return 1, which would index one past the end of Weapons.
-        _weaponInUse = Weapons[(int)(Random.value * Weapons.Length)];
+        _weaponInUse = Weapons[Random.Range(0, Weapons.Length)];
 
         if (_weaponInUse.OnGroundOnly)
         {

@@ -30,6 +30,7 @@ public class BigShellJammer : ABossWeapon
 
     public override void Interrupt()
     {
+        StopAllCoroutines();
         StopJammer();
     }
 

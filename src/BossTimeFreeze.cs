@@ -28,11 +28,13 @@ public class BossTimeFreeze : ABossWeapon
         // A base hit and a hit by the player's bullet can both report, so the callback passes on
         // only the first report.
         bool afterCalled = false;
+        Coroutine shooting = null;
 
-        StartCoroutine(
+        shooting = StartCoroutine(
             ShootBullet(
                 () =>
                 {
+                    StopCoroutine(shooting);
                     // Every remaining ice bullet is removed on each report, so one outcome ends
                     // the whole volley.
                     for (int i = 0; i < NumberOfShots; i++)
@@ -53,6 +55,7 @@ public class BossTimeFreeze : ABossWeapon
 
     public override void Interrupt()
     {
+        StopAllCoroutines();
         for (int i = 0; i < NumberOfShots; i++)
         {
             if (_bullets[i] != null)

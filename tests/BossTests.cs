@@ -70,6 +70,8 @@ namespace Tests
             Assert.True(moskitor.GetComponent<Collider2D>().enabled);
             Assert.Equal(95f, Base.MainBase.FinalBaseHealth);
             Assert.Equal(2, Enemy.NbEnemiesAlive);
+            Host.RunSeconds(3f);
+            Assert.True(Base.MainBase.FinalBaseHealth <= 85f);
 
             moskitor.Touched(5f);
             Host.RunSeconds(0.5f);
@@ -114,10 +116,16 @@ namespace Tests
             {
                 boss.CanAttack = true;
                 Weapon<Boss.Moskitor.MoskitorTesla.MoskitorTesla>(boss.gameObject, "Tesla").ElecEffect = boss.Explosion;
+                var wallBoom = Build.Root("WallBoom");
+                boss.WallBoom = wallBoom.AddComponent<MultiExplosions>();
+                boss.WallBoom.Explosions = new[] { GameScene.Prefab("WallFlash") };
+                boss.WallBoom.ExplosionsDuration = 0.2f;
+                Host.Prefab(wallBoom);
             });
             game.Open();
             var wall = Object.Instantiate(Build.Named<GameObject>("Wall"));
             wall.AddComponent<Player.SpecialAbilities.SecondWall.TheSecondWall>().transform.position = new Vector3(-4f, 0f);
+            wall.AddComponent<BoxCollider2D>();
             var moskitor = Object.Instantiate(prefab, new Vector3(8f, 0f), Quaternion.identity).GetComponent<Moskitor>();
 
             Host.RunSeconds(3f);
@@ -125,8 +133,10 @@ namespace Tests
             moskitor.SendMessage("Attack");
             Assert.True(moskitor.GetComponent<Rigidbody2D>().velocity.x < 0f);
             moskitor.transform.position = new Vector3(-4f, 0f);
+            Host.Trigger(wall, moskitor.gameObject);
             Host.RunFrames(1);
             Assert.True(moskitor.GetComponent<Rigidbody2D>().velocity.x > 0f);
+            Assert.Equal(-4.25f, GameObject.Find("WallFlash(Clone)").transform.position.x, 2);
             moskitor.transform.position = new Vector3(8.5f, 0f);
             Host.RunFrames(1);
             Assert.Equal(ABoss.State.SpecificBehaviour, moskitor.CurrentBehaviour);
@@ -179,6 +189,7 @@ namespace Tests
                 jammer.Duration = 1f;
                 jammer.ShieldPrefab = GameScene.Prefab("EnemyShield");
                 jammer.WaveAnim = Build.Child(jammer.gameObject, "Wave");
+                boss.BigBoom.ExplosionsDuration = 3f;
             });
             game.Open();
             var shell = Object.Instantiate(prefab, new Vector3(8f, 0f), Quaternion.identity).GetComponent<BigShell>();
@@ -192,6 +203,14 @@ namespace Tests
             Assert.Contains(game.LivingEnemies, e => e.transform.Cast<Transform>().Any(c => c.name.StartsWith("EnemyShield")));
             Host.RunSeconds(1f);
             Assert.False(game.Ship.Jammed);
+
+            Host.RunSeconds(2.5f);
+            Assert.True(game.Ship.Jammed);
+            shell.Touched(shell.HitPoints);
+            Host.RunFrames(1);
+            Assert.False(game.Ship.Jammed);
+            Host.RunSeconds(1.5f);
+            Assert.False(game.Ship.Jammed);
         }
 
         [Fact]
@@ -203,7 +222,7 @@ namespace Tests
             {
                 boss.Shield = Build.Child(boss.gameObject, "Shield");
                 var freeze = Weapon<BossTimeFreeze>(boss.gameObject, "TimeFreeze");
-                freeze.NumberOfShots = 1;
+                freeze.NumberOfShots = 2;
                 freeze.SlowDown = 2f;
                 freeze.Duration = 1f;
                 freeze.IceBulletPrefab = ice.GetComponent<CanHitBase>();
@@ -224,6 +243,21 @@ namespace Tests
             Host.RunSeconds(1.1f);
             Assert.Equal(BulletPool.BulletType.Regular, game.Ship.CurrentBulletType);
             Assert.Equal(1, finished);
+
+            weapon.Use(() => finished++);
+            Host.RunSeconds(1.1f);
+            var bullet = game.Pool.GetBullet();
+            bullet.gameObject.SetActive(true);
+            Host.Trigger(Object.FindObjectsOfType<CanHitBase>().Single().gameObject, bullet.gameObject);
+            Host.RunSeconds(1f);
+            Assert.Empty(Object.FindObjectsOfType<CanHitBase>());
+            Assert.Equal(2, finished);
+            weapon.Use(() => finished++);
+            Host.RunSeconds(1.1f);
+            weapon.Interrupt();
+            Host.RunSeconds(1f);
+            Assert.Empty(Object.FindObjectsOfType<CanHitBase>());
+            Assert.Equal(2, finished);
         }
     }
 }

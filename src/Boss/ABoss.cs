@@ -117,7 +117,7 @@ namespace Boss
 
             // Eases velocity toward zero over about two seconds, and zeroes it when the boss
             // leaves the vertical firing band.
-            while (GetComponent<Rigidbody2D>().velocity.x == 0f || GetComponent<Rigidbody2D>().velocity.y == 0f)
+            while (GetComponent<Rigidbody2D>().velocity.x != 0f || GetComponent<Rigidbody2D>().velocity.y != 0f)
             {
                 t += Time.deltaTime / 2f;
                 var newVeclocity = Vector2.Lerp(initV, endV, t);

@@ -45,10 +45,11 @@ namespace Boss
             Debug.Log("Wall Explode and Wait()");
             if (WallBoom == null) yield break;
             var enemyExplodeBox = GetComponent<Collider2D>();
-            var wallBox = WallBoom.gameObject.AddComponent<BoxCollider2D>();
+            var wallBox = WallBoom.GetComponent<BoxCollider2D>();
+            if (wallBox == null) wallBox = WallBoom.gameObject.AddComponent<BoxCollider2D>();
             // A thin vertical collider placed on the enemy's left half sets where the wall
             // explosion happens; its height is capped at the screen height.
-            wallBox.offset = new Vector2(enemyExplodeBox.bounds.center.x - enemyExplodeBox.bounds.extents.x / 2, enemyExplodeBox.bounds.center.y);
+            wallBox.offset = new Vector2(enemyExplodeBox.bounds.center.x - enemyExplodeBox.bounds.extents.x / 2, enemyExplodeBox.bounds.center.y) - (Vector2)transform.position;
             var explosionYSize = Mathf.Min(2 * enemyExplodeBox.bounds.extents.y, Camera.main.orthographicSize * 2.0f);
             wallBox.size = new Vector2(0.01f, explosionYSize);
             WallBoom.ExplosionBox = wallBox;

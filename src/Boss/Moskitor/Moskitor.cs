@@ -42,7 +42,7 @@ namespace Boss.Moskitor
             if (FireCurrentCoolDown <= 0 && _weaponInUse == null)
             {
                 // use any weapon
-                _weaponInUse = Weapons[(int)(UnityEngine.Random.value * (Weapons.Length))];
+                _weaponInUse = Weapons[UnityEngine.Random.Range(0, Weapons.Length)];
                 // Completion is reported through OnWeaponFinishedFiring, not through this
                 // callback.
                 _weaponInUse.Use(() => {});
@@ -73,13 +73,13 @@ namespace Boss.Moskitor
 
         public void OnWeaponFinishedFiring()
         {
+            _weaponInUse = null;
             if (_remainingTime <= 0)
             {
                 ExitSpecificBehaviour();
                 return;
             }
 
-            _weaponInUse = null;
             // The next cooldown is 1.8x to 2.2x WeaponCoolDown.
             FireCurrentCoolDown = WeaponCoolDown + UnityEngine.Random.Range(0.8f * WeaponCoolDown, 1.2f * WeaponCoolDown);
         }

@@ -74,8 +74,7 @@ namespace Boss.Shell
         protected IEnumerator EnterUseSA()
         {
             Animator.SetBool("FireState", true);
-            // Random.value can return 1.0, which would index one past the last weapon.
-            _weaponInUse = Weapons[(int)((UnityEngine.Random.value * Weapons.Length))];
+            _weaponInUse = Weapons[UnityEngine.Random.Range(0, Weapons.Length)];
             if (_weaponInUse.OnGroundOnly)
             {
                 // Ground-only weapons are lowered until their reach lines up with the bottom of

@@ -37,6 +37,7 @@ namespace Boss.Shell.Jammer
 
         public override void Interrupt()
         {
+            StopAllCoroutines();
             StopJammer(); 
         }
 

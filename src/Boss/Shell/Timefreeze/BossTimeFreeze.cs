@@ -34,8 +34,10 @@ namespace Boss.Shell.Timefreeze
             // Several bullets can each finish the attack; the flag makes sure the owner's callback
             // runs only once.
             bool afterCalled = false;
-            StartCoroutine(ShootBullet(() =>
+            Coroutine shooting = null;
+            shooting = StartCoroutine(ShootBullet(() =>
             {
+                StopCoroutine(shooting);
                 // Each finish removes all remaining bullets, so one result ends the whole volley.
                 for (var i=0; i < NumberOfShots; ++i)
                 {
@@ -55,6 +57,7 @@ namespace Boss.Shell.Timefreeze
 
         public override void Interrupt()
         {
+            StopAllCoroutines();
             for (var i = 0; i < NumberOfShots; ++i)
             {
                 if (_bullets[i] != null)
