@@ -87,6 +87,8 @@ public abstract class AWeapon : MonoBehaviour
 		DoRetract();
 
 		// Listen for a little time after finishing
+		if (_stopListeningForKillsCoroutine != null)
+			StopCoroutine(_stopListeningForKillsCoroutine);
 		_stopListeningForKillsCoroutine = StopListeningForKills();
 		StartCoroutine(_stopListeningForKillsCoroutine);
 	}

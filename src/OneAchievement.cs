@@ -1,3 +1,4 @@
+using System.Linq;
 using Boomlagoon.JSON;
 using Enemies;
 using Init.Story;
@@ -171,7 +172,7 @@ public class OneAchievement
 
         Stats stats = Stats.Instance;
 
-        // A target of -1 turns that criterion off. The others compare all-time kills and need
+        // A target of -1 turns that criterion off. The others compare all-time counts and need
         // strictly more than the target, so a target of 10 needs 11 kills.
         success &= NbEnemiesNeeded == -1 || NbEnemiesNeeded < stats.GetKillCount(false);
         success &= NbMoskitosNeeded == -1 ||
@@ -191,6 +192,9 @@ public class OneAchievement
                    NbTwinBombsNeeded < stats.GetKillCount(Enemy.EnemiesTypes.TwinBomb, false);
         success &= NbBigBeckyNeeded == -1 ||
                    NbBigBeckyNeeded < stats.GetKillCount(Enemy.EnemiesTypes.BigBecky, false);
+        success &= NbMedalsNeeded == -1 || NbMedalsNeeded < NbMedals(UI.MainMenu.LevelSelector.Completion.BRONZE);
+        success &= NbGoldMedalsNeeded == -1 || NbGoldMedalsNeeded < NbMedals(UI.MainMenu.LevelSelector.Completion.GOLD);
+        success &= NbSpecialMunUsed == -1 || NbSpecialMunUsed < stats.GetTrucksCollectedCount(false);
 
         if (success)
         {
@@ -199,5 +203,11 @@ public class OneAchievement
             Success = true;
             AchievementManager.Instance.AchievementJustEarned(this);
         }
+    }
+
+    private static int NbMedals(UI.MainMenu.LevelSelector.Completion least)
+    {
+        var story = Story.Instance;
+        return StoryHelper.Levels(story.StoryJson()).Count(level => story.LevelCompletion(level.Obj) >= least);
     }
 }

@@ -29,7 +29,7 @@ public class ScreenShake : MonoBehaviour
             // Offset length is at most the amount times ShakeFactor; amount 2 and factor 0.5 give
             // up to 1 unit.
             Vector3 pp = Random.insideUnitSphere * _shakeAmount * ShakeFactor;
-            pp.z =  _camPosition.z;
+            pp.z = 0;
             transform.position = _camPosition+ pp;
             _shakeTime -= Time.deltaTime;
         } 

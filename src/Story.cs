@@ -7,7 +7,7 @@ using System.Linq;
 public class Story : MonoBehaviour {
 
 	public JSONObject Progression;
-	public static string ProgressionFile = Application.persistentDataPath + "/progression.json";
+	public static string ProgressionFile { get { return Application.persistentDataPath + "/progression.json"; } }
 	
 	public delegate void StoryLoadedEvent (JSONObject json);
 	public static event StoryLoadedEvent OnStoryLoaded;

@@ -17,6 +17,7 @@ public class YamchievementListener : MonoBehaviour
         TutoPanel.Say(achievement.Name + "\n" + achievement.Descr, TutorialPanel.Characters.ACHIEVEMENT,
                       TutorialPanel.Panels.TopBox);
         // The panel stays visible for two seconds after each win.
+        StopCoroutine("ShowPanel");
         StartCoroutine("ShowPanel");
     }
 

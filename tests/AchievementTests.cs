@@ -62,10 +62,16 @@ namespace Tests
         [Fact]
         public void AchievementDefinitionsAndProgressComeFromThePersistentFolder()
         {
+            const string others = "\"moskitos\": -1, \"buzzkills\": -1, \"rhinos\": -1, \"ghostsharks\": -1, \"littlegirls\": -1, \"narvals\": -1," +
+                " \"toktoks\": -1, \"spidermamas\": -1, \"twinbombs\": -1, \"bigbeckies\": -1, \"goldmedals\": -1, \"specialmun\": -1";
             File.WriteAllText(Path.Combine(DataPath, "achievements.json"),
-                "{\"achievements\": [{\"id\": 1, \"name\": \"Hunter\", \"enemies\": 1, \"moskitos\": -1, \"buzzkills\": -1, \"rhinos\": -1, \"ghostsharks\": -1, \"littlegirls\": -1," +
-                " \"narvals\": -1, \"toktoks\": -1, \"spidermamas\": -1, \"twinbombs\": -1, \"bigbeckies\": -1}]}");
-            File.WriteAllText(Path.Combine(DataPath, "achievementsProgress.json"), "{\"achievementsProgress\": [{\"id\": 1, \"success\": false}]}");
+                "{\"achievements\": [{\"id\": 1, \"name\": \"Hunter\", \"enemies\": 1, \"medals\": -1, " + others + "}," +
+                " {\"id\": 2, \"name\": \"Medallist\", \"enemies\": -1, \"medals\": 0, " + others + "}]}");
+            File.WriteAllText(Path.Combine(DataPath, "achievementsProgress.json"), "{\"achievementsProgress\": [{\"id\": 1, \"success\": false}, {\"id\": 2, \"success\": false}]}");
+            var scene = Build.Root("Game");
+            Build.Add<InGameStory>(scene, "Story");
+            scene.SetActive(true);
+            Host.RunFrames(1);
             var manager = AchievementManager.Instance;
             manager.Init();
             OneAchievement earned = null;
@@ -77,6 +83,10 @@ namespace Tests
             Assert.Equal("Hunter", earned.Name);
             Assert.True(earned.Success);
             Assert.Contains("\"success\":true", manager.AchievementsProgress.ToString());
+
+            InGameStory.Instance.Progression.Add("w1d1", "BRONZE");
+            Stats.Instance.AddKill(Enemy.EnemiesTypes.Rhino, 0, 1f);
+            Assert.Equal("Medallist", earned.Name);
         }
 
         private static GameObject OnlineScene()

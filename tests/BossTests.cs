@@ -242,6 +242,7 @@ namespace Tests
             Assert.Equal(cooldown * 2f, game.Ship.CannonCooldown);
             Host.RunSeconds(1.1f);
             Assert.Equal(BulletPool.BulletType.Regular, game.Ship.CurrentBulletType);
+            Assert.Equal(cooldown, game.Ship.CannonCooldown);
             Assert.Equal(1, finished);
 
             weapon.Use(() => finished++);

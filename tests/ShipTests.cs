@@ -26,6 +26,15 @@ namespace Tests
             Assert.Equal(20 - shots, game.Recycler.Ammo);
             Assert.All(Flying(), bullet => Assert.IsType<RegularBullet>(bullet));
             Assert.Equal(game.Ship.Muzzle.position.y, Flying().First().transform.position.y);
+
+            Host.PressButton("Fire");
+            Host.RunFrames(1);
+            game.Ship.Lock(true);
+            Host.ReleaseButton("Fire");
+            Host.RunSeconds(0.2f);
+            Host.PressButton("Fire");
+            Host.RunSeconds(0.3f);
+            Assert.Equal(shots + 1, Stats.Instance.GetBulletShotCount(true));
         }
 
         [Fact]

@@ -230,6 +230,8 @@ namespace Tests
             var scrap = Object.Instantiate(game.Scrap, new Vector3(0f, -3f), Quaternion.identity).GetComponent<AGarbage>();
             Fire(game, "BlastIsLoading");
             Assert.False(game.Ship.CurrentSpecialAbility.PlayerCanMove());
+            game.Ship.MoveTo(2f);
+            Assert.True(game.Ship.IsConnected);
             game.Ship.SendMessage("BlastIsLive");
             game.Ship.SendMessage("BlastLaunched");
             Host.RunFrames(1);

@@ -21,7 +21,6 @@ namespace DkAnalyticsSdk
         {
             Udid = SystemInfo.deviceUniqueIdentifier;
             Application.RegisterLogCallback(HandleLog);
-            Application.RegisterLogCallbackThreaded(HandleLog);
         }
 
         /// <summary>

@@ -131,8 +131,8 @@ namespace OnlineServices {
 
         private void ReportKillRelated(int newTotalKills) {
 
-            // Any non-negative total, including zero, reports FirstKill as complete.
-            if (newTotalKills >= 0) {
+            // Any positive total reports FirstKill as complete.
+            if (newTotalKills > 0) {
                 AchievementsConnection.AddToBatchReport(Names.FirstKill, 100.0);
             }
 

@@ -69,6 +69,8 @@ namespace Player {
 			DoRetract();
 			
 			// Kills keep counting toward the reward for RewardTime seconds after retracting.
+			if (_stopListeningForKillsCoroutine != null)
+				StopCoroutine(_stopListeningForKillsCoroutine);
 			_stopListeningForKillsCoroutine = StopListeningForKills();
 			StartCoroutine(_stopListeningForKillsCoroutine);
 		}

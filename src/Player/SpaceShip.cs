@@ -91,6 +91,7 @@ namespace Player
             // Set in Awake so SpaceShipHandle, the weapons and the abilities can reach it from
             // their own Start.
             Instance = this;
+            InitialCannonCooldown = CannonCooldown;
         }
 
         private bool CanMove
@@ -293,7 +294,7 @@ namespace Player
 
             CanFire = false;
             yield return new WaitForSeconds(CannonCooldown);
-            CanFire = true;
+            CanFire = !_locked;
 
             if (_isFiring)
             {
@@ -322,7 +323,7 @@ namespace Player
                 newPosY = upperY + lowerY - newPosY;
             }
             // Si on est connectés et qu'on veut monter, déconnectez-vous
-            if (IsConnected && newPosY - transform.position.y > .01f)
+            if (IsConnected && CanMove && newPosY - transform.position.y > .01f)
             {
                 Disconnect();
             }

@@ -208,11 +208,6 @@ namespace UnityEngine
 
         public static void RegisterLogCallback(LogCallback handler) => _logCallback = handler;
 
-        /// <summary>Logs come from the main thread only here, so the threaded handler is never called.</summary>
-        public static void RegisterLogCallbackThreaded(LogCallback handler)
-        {
-        }
-
         internal static void Log(string message, string stackTrace, LogType type) => _logCallback?.Invoke(message, stackTrace, type);
     }
 

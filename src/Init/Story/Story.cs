@@ -105,7 +105,7 @@ namespace Init.Story
 
             // Saves straight away, so a fresh or updated progression reaches disk before
             // StoryLoaded fires.
-            Instance.Save();
+            Save();
 
             IsStoryLoaded = true;
             StoryLoaded();
