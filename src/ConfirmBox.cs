@@ -38,24 +38,26 @@ public class ConfirmBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Handlers run before the box deactivates, so they may reopen or reprompt it.
+	/// Handlers run after the box deactivates, so they may reopen or reprompt it.
 	/// </summary>
 	public void Accept()
 	{
-		if (OnConfirm != null) 
-			OnConfirm();
-
+		var onConfirm = OnConfirm;
 		this.ClearHandlers ();
 		this._dismiss ();
+
+		if (onConfirm != null) 
+			onConfirm();
 	}
 
 	public void Refuse()
 	{
-		if (OnCancel != null) 
-			OnCancel();
-
+		var onCancel = OnCancel;
 		this.ClearHandlers ();
 		this._dismiss ();
+
+		if (onCancel != null) 
+			onCancel();
 	}
 
 	private void ClearHandlers()

@@ -30,8 +30,8 @@ public class ShowVariable : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each component on Target is searched for every name; a match fills the next free slot, so
-	/// the order of values follows component order, then name order.
+	/// Each component on Target is searched for every name; the first component holding a name
+	/// fills that name's slot, so the values follow name order.
 	/// </summary>
 	private String[] GetVarValues()
 	{
@@ -44,24 +44,26 @@ public class ShowVariable : MonoBehaviour {
 			
 			foreach (String varName in VariableNames)
 			{
+				int slot = Array.IndexOf(VariableNames, varName);
+				if(rep[slot] != null)
+					continue;
 				FieldInfo field = monoType.GetField(varName);
 				if(field != null)
 				{
-					rep[i] = field.GetValue(mono).ToString();
+					rep[slot] = field.GetValue(mono).ToString();
 					++i;
 					continue;
 				}
 				PropertyInfo prop = monoType.GetProperty(varName);
 				if(prop != null)
 				{
-					rep[i] = prop.GetValue(mono, null).ToString();
+					rep[slot] = prop.GetValue(mono, null).ToString();
 					++i;
 					continue;
 				}
 			}
 		}
-		// Only logs when fewer or more values than names were found; slots without a value stay
-		// null.
+		// Only logs when fewer values than names were found; slots without a value stay null.
 		if(i != VariableNames.Length)
 			Debug.Log( String.Format("Couldn't find all variables (found {0}/{1})", i, VariableNames.Length));
 		return rep;

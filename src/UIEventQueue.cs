@@ -35,6 +35,7 @@ public class UIEventQueue : MonoBehaviour
             return;
         var eventElem = _queue.Dequeue();
         eventElem.OnUiEventFinished += Instance.UIEventCompletedHandler;
+        eventElem.StartUiEvent();
     }
 
     /// <summary>

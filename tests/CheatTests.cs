@@ -72,6 +72,14 @@ namespace Tests
             Assert.False(MainMenuCheats.HasBackup());
             new DebugMenuAction().GoProd();
             Assert.False(GameMode.IsDebugMode);
+
+            var variables = Build.Add<Text>(menu.Root, "Variables");
+            var shown = variables.gameObject.AddComponent<ShowVariable>();
+            shown.Target = variables.gameObject;
+            shown.Format = "{0}";
+            shown.VariableNames = new[] { "enabled" };
+            Host.RunFrames(1);
+            Assert.Equal("True", variables.text);
         }
 
         [Fact]

@@ -48,7 +48,14 @@ namespace Tests
             game.Dock();
             Collect(game, AGarbage.AllGarbages);
             Assert.True(game.EndGame.CentralPanel.activeSelf);
+            var medal = (TextIncrease)game.EndGame.MedalCounter;
+            for (var frame = 0; frame < 600 && medal.TextUI.text != "100 %"; frame++)
+            {
+                Host.RunFrames(1);
+            }
+            medal.Skip();
             Host.RunSeconds(3f);
+            Assert.Equal("50", medal.MetalCounter.TextUI.text);
             Assert.Equal("100 %", game.EndGame.MedalCounter.GetComponentInChildren<UnityEngine.UI.Text>().text);
             Assert.Equal(new[] { 12, 50, 5 }, new[] { game.EndGame.IGBCounter, game.EndGame.MedalCounter, game.EndGame.MarksCounter }.Select(c => c.MetalEarned));
 

@@ -60,6 +60,12 @@ namespace Tests
             Assert.True(weapons.Icon("LASER").GetComponent<Button>().interactable);
             Assert.False(weapons.Icon("TESLA_GUN").GetComponent<Button>().interactable);
             Assert.Equal(Color.black, weapons.Icon("TESLA_GUN").transform.GetChild(0).GetComponent<Image>().color);
+            var shownLater = Build.Root("TESLA_GUN", true);
+            shownLater.AddComponent<Button>();
+            Build.Add<Image>(shownLater, "Icon");
+            shownLater.AddComponent<DisableHiddenWeapon>();
+            shownLater.SetActive(true);
+            Assert.False(shownLater.GetComponent<Button>().interactable);
 
             weapons.Icon("LASER").GetComponent<EquippableWeapon>().OpenEquipMenu();
             Host.RunFrames(1);

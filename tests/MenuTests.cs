@@ -91,7 +91,11 @@ namespace Tests
         public void TheMenuOpensOnceOnThePanelTheNavigationAskedFor()
         {
             new MenuScene().Open().Navigation.LoadWeapons();
-            var menu = new MenuScene().Open();
+            var menu = new MenuScene();
+            var gunFactory = Build.Child(menu.Root, "GunFactoryAfterTheSelector", true).AddComponent<MenuSimplePositioner>();
+            gunFactory.MenuCanvasTransform = (RectTransform)menu.Root.transform;
+            menu.Selector.GunFactory = gunFactory;
+            menu.Open();
 
             Assert.True(menu.Selector.GunFactory.IsVisible);
             Assert.True(menu.GunFactoryMenu.WeaponsToggle.isOn);
@@ -105,8 +109,11 @@ namespace Tests
             RequireLevelsCompleted second = null;
             UnityEngine.UI.Image allGold = null;
             UI.DisplayMetalAmount metal = null;
+            IncreaseNumberLabel fixedNumber = null;
             var menu = new MenuScene(root =>
             {
+                fixedNumber = Build.Add<UnityEngine.UI.Text>(root, "FixedNumber").gameObject.AddComponent<IncreaseNumberLabel>();
+                fixedNumber.FromValue = fixedNumber.ToValue = 5;
                 second = Build.Add<RequireLevelsCompleted>(root, "SecondWallOnly");
                 second.RequiredLevelIds = new[] { "w1d1", "w1d2" };
                 allGold = Build.Add<UnityEngine.UI.Image>(root, "AllGold");
@@ -120,6 +127,7 @@ namespace Tests
             Assert.False(allGold.enabled);
             Assert.Equal("0/", metal.AvailableMetalText.text);
             Assert.Equal("500", metal.MaxMetalText.text);
+            Assert.Equal("5", fixedNumber.GetComponent<UnityEngine.UI.Text>().text);
 
             menu.Story.MetalAvailable = 120;
             menu.Story.Unlock(Player.Upgrade.MetalStorage);

@@ -27,5 +27,11 @@ namespace UI.GunFactory {
 				_notificationIcon.Hide();
 			}
 		}
+
+		private void OnDestroy() {
+			if(Story.Instance != null) {
+				Story.Instance.MetalUpdated -= EnableNotificationIfNeeded;
+			}
+		}
 	}
 }

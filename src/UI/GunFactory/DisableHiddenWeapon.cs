@@ -7,6 +7,9 @@ namespace UI.GunFactory {
 	public class DisableHiddenWeapon : MonoBehaviour {
 		private void Awake() {
 			Story.StoryLoaded += OnStoryLoaded;
+			if(Story.Instance != null && Story.Instance.IsStoryLoaded) {
+				OnStoryLoaded();
+			}
 		}
 
 		/// <summary>

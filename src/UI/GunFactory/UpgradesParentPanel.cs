@@ -39,8 +39,9 @@ namespace UI.GunFactory
 
         public void OnTimerCompleted(string upgradeName)
         {
-            // Timers finishing for other upgrades must not redraw the one on display.
-            if (_upgrade == null || upgradeName != _upgrade.NameId)
+            // Timers finishing for other upgrades, or while nothing is on display, must not redraw
+            // the panel.
+            if (_upgrade == null || upgradeName != _upgrade.NameId || !DescriptionPanel.gameObject.activeSelf)
             {
                 return;
             }

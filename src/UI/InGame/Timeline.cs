@@ -22,8 +22,7 @@ namespace UI.InGame
 		// Update is called once per frame
 		private void Update()
 		{
-			// Scaling by timeScale again makes slow motion count doubly slow.
-			_runTime += Time.deltaTime*Time.timeScale;
+			_runTime += Time.deltaTime;
 			if (YAMGEnemiesSpawn.Instance.TotalTime > 0)
 			{
 				_line.fillAmount = _runTime/YAMGEnemiesSpawn.Instance.TotalTime;

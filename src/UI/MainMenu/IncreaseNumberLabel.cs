@@ -47,8 +47,9 @@ namespace UI.MainMenu
 		{
 			_unitsPerSecond = 0;
 			yield return new WaitForSeconds(WaitBeforeStart);
-			// A TransitionTime of zero gives an infinite rate, which the clamp holds at ToValue.
-			_unitsPerSecond = (ToValue - FromValue) / TransitionTime;
+			// A TransitionTime of zero gives an infinite rate, which the clamp holds at ToValue; equal
+			// values need no rate.
+			_unitsPerSecond = ToValue == FromValue ? 0 : (ToValue - FromValue) / TransitionTime;
 		}
 	}
 }

@@ -53,6 +53,7 @@ namespace UI.MainMenu {
 
         public void ShowNow() {
             StopAllCoroutines();
+            _rectTransform = transform as RectTransform;
             IsVisible = true;
             // Offset 0 is the on-screen position for every direction.
             _target = 0;

@@ -102,11 +102,11 @@ namespace UI.InGame.EndGame
 			if (Done)
 				return;
 			AudioController.Stop("EGP_Counter Wall FINAL 02_mono");
+			CancelInvoke("AddMetal");
 			_percent = _shield;
 			TextUI.text = string.Format("{0} %", _percent);
 			MedalImageAnimator.SetTrigger(_animTrigger);
-			// Set rather than Add, so the counter holds exactly this medal's metal even if
-			// AddMetal already ran.
+			// Set rather than Add, so the counter holds exactly this medal's metal.
 			MetalCounter.Set(MetalEarned);
 			Done = true;
 		}
