@@ -15,11 +15,11 @@ public class CanHitBase : MonoBehaviour
 	public delegate void HitByBulletEvent();
 	public event HitByBulletEvent OnHitByBullet;
 
-	private ExplodingPiecesEnemy _c;
+	private ExplodingPiecesEnemy _enemy;
 
 	private void Start ()
 	{
-		_c = GetComponent<ExplodingPiecesEnemy>();
+		_enemy = GetComponent<ExplodingPiecesEnemy>();
 	}
 
 	void OnTriggerEnter2D(Collider2D other)
@@ -31,9 +31,9 @@ public class CanHitBase : MonoBehaviour
 		        OnBaseHit();
 		    }
 		    // The exploding-piece part is optional; without it only the events fire.
-		    if (_c != null)
+		    if (_enemy != null)
             {
-                _c.WallTouched();
+                _enemy.WallTouched();
             }
 		}
 		// Touching the base does not return early, so an object touching both runs both branches.
@@ -42,10 +42,10 @@ public class CanHitBase : MonoBehaviour
 			return;
 		}
 
-		if (_c != null)
+		if (_enemy != null)
 		{
 			// Passes its full hit points as damage, so one bullet destroys it.
-			_c.Touched(_c.HitPoints);
+			_enemy.Touched(_enemy.HitPoints);
 		}
 
 		if (OnHitByBullet != null)
@@ -62,18 +62,18 @@ public class CanHitBase : MonoBehaviour
 			{
 			    OnBaseHit();
 			}
-			if (_c != null)
+			if (_enemy != null)
 			{
-                _c.WallTouched();
+                _enemy.WallTouched();
 			}
 		}
 		if (collision.gameObject.GetComponent<Bullet>() == null)
 		{
             return;
         }
-		if (_c != null)
+		if (_enemy != null)
 		{
-			_c.Touched(_c.HitPoints);
+			_enemy.Touched(_enemy.HitPoints);
 		}
 		if (OnHitByBullet != null)
 		{

@@ -28,8 +28,8 @@ public class MultiExplosions : MonoBehaviour {
 		if (ExplosionBox == null)
 			return;
 
-		int explosion2 = UnityEngine.Random.Range(0, Explosions.Length);
-		Instantiate(Explosions[explosion2], GetRandomLocation(), GetRandomRotation());
+		int explosionRank = UnityEngine.Random.Range(0, Explosions.Length);
+		Instantiate(Explosions[explosionRank], GetRandomLocation(), GetRandomRotation());
 	}
 
 	private Vector3 GetRandomLocation() {

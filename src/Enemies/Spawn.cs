@@ -2,7 +2,7 @@ namespace Enemies {
 	using UnityEngine;
 	using System.Collections.Generic;
 
-    // responsible for spawning enemies at a given Starnge and End
+    // responsible for spawning enemies at a given Start and End
     // which have an Enemy script attached somewhere
 	public class Spawn : MonoBehaviour {
 

@@ -26,13 +26,13 @@ namespace Enemies.BigBecky
         override protected void _doTouched()
 		{
 			base._doTouched();
-			int HitPointMax = (int)(HitPointsFactor * Enemies.TakeHits.MoskitoHitPoints);
+			int maxHitPoints = (int)(HitPointsFactor * MoskitoHitPoints);
 			// Checks the ratio to a maximum of HitPointsFactor times the standard enemy hit
 			// points.
-			float HitPRemaining = HitPoints / HitPointMax;
-			if (HitPRemaining <= 0.5f)
+			float hitPointsRatio = HitPoints / maxHitPoints;
+			if (hitPointsRatio <= 0.5f)
 			{
-				_beckyAnimator.SetTrigger("HalfLife"); ;
+				_beckyAnimator.SetTrigger("HalfLife");
 			}
 		}
     }

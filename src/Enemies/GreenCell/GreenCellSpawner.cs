@@ -15,17 +15,17 @@ namespace Enemies.GreenCell {
         protected override GameObject SpawnOne(int index, Vector3? position) {
             GameObject obj = base.SpawnOne(index, position);
             GreenCell script = obj.GetComponent<GreenCell>();
-            script.Initialize(SpawnChilden);
+            script.Initialize(SpawnChildren);
             return obj;
         }
 
-        private void SpawnChilden(Vector2 parentViewportPosition, float positionZ, int level) {
+        private void SpawnChildren(Vector2 parentViewportPosition, float positionZ, int level) {
 
             // The shift is a third of the distance to the nearer spawn bound, so both children
             // stay between the bounds.
-            float upperDist = parentViewportPosition.y - _viewportLowerSpawnBound;
-            float lowerDist = _viewportUpperSpawnBound - parentViewportPosition.y;
-            float shift = Mathf.Min(upperDist, lowerDist) / 3;
+            float distToLowerBound = parentViewportPosition.y - _viewportLowerSpawnBound;
+            float distToUpperBound = _viewportUpperSpawnBound - parentViewportPosition.y;
+            float shift = Mathf.Min(distToLowerBound, distToUpperBound) / 3;
 
             // Children appear up-left and down-left of the parent, each counted as a spawn and a
             // duplication.
