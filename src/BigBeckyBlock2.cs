@@ -21,7 +21,7 @@ public class BigBeckyBlock2 : BigBecky
         base._doDie();
         if (Garbage != null )
         {
-            var go = (GameObject)Instantiate(Garbage);
+            var go = Instantiate(Garbage);
             go.transform.position = transform.position;
             go.SetActive(true);
         }

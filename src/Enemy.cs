@@ -89,11 +89,11 @@ public abstract class Enemy : TakeHits
             OnEnemyKilled();
         }
         // The sound follows the enum order, so adding new entries changes which explosion plays.
-        if ((int)Type <= (int)EnemiesTypes.GhostShark)
+        if (Type <= EnemiesTypes.GhostShark)
         {
             AudioController.Play("explode_small");
         }
-        else if ((int)Type <= (int)EnemiesTypes.SpiderMama)
+        else if (Type <= EnemiesTypes.SpiderMama)
         {
             AudioController.Play("explode_medium");
         }

@@ -32,7 +32,7 @@ public class ExplodingPiecesEnemy : Enemy {
 		int counter = 0;
 		Pieces = new LinkedList<GameObject>();
 		while (counter < NumberOfPieces) {
-			var piece = (GameObject)Instantiate(ChooseRandomPiece());
+			var piece = Instantiate(ChooseRandomPiece());
 			piece.transform.Rotate(Vector3.forward, Random.value * 360f);
 			piece.SetActive(false);
 
@@ -52,9 +52,9 @@ public class ExplodingPiecesEnemy : Enemy {
 		// rotation and scale.
 		var explosionRotation = ScaleAndRotateExplosion ? GetRandomRotation() : Explosion.transform.rotation;
 		var explosionScale = ScaleAndRotateExplosion ? GetRandomScale(0.8f, 1.2f) : Explosion.transform.localScale;
-		Explosion.transform.rotation = (Quaternion)explosionRotation;
+		Explosion.transform.rotation = explosionRotation;
 		Explosion.transform.localScale = explosionScale;
-		PreInstanciatedExplosion = (GameObject)Instantiate(Explosion);
+		PreInstanciatedExplosion = Instantiate(Explosion);
 		PreInstanciatedExplosion.SetActive(false);
 	}
 
@@ -101,7 +101,7 @@ public class ExplodingPiecesEnemy : Enemy {
 	public virtual void WallTouched() {
 
 		if (WallExplosion != null) {
-			var wallExplosion = (GameObject)Instantiate(WallExplosion);
+			var wallExplosion = Instantiate(WallExplosion);
 			var explosionPos = transform.position;
 			explosionPos.x = Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, transform.position.z)).x;
 			wallExplosion.transform.position = explosionPos;

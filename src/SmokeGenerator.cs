@@ -38,7 +38,7 @@ public class SmokeGenerator : MonoBehaviour
 
 		for(int i = 0; i < SmokePoolSize; i++)
 		{
-			GameObject smokeInstance = GameObject.Instantiate(OneSmokePrefab, transform.position, ExplodingPiecesEnemy.GetRandomRotation(0,360)) as GameObject;
+			GameObject smokeInstance = Instantiate(OneSmokePrefab, transform.position, ExplodingPiecesEnemy.GetRandomRotation(0,360));
 			// Set smoke image
 			smokeInstance.GetComponent<SpriteRenderer>().sprite = SmokeSprites[Random.Range(0, SmokeSprites.Length)];
 			smokeInstance.transform.parent = parent.transform;

@@ -69,7 +69,7 @@ public class Spawn : MonoBehaviour {
 	/// The index is used both as the prefab slot and as the level given to each Enemy.
 	/// </summary>
 	protected virtual GameObject SpawnOne(int index, Vector3? position) {
-		var instance = (GameObject)Instantiate(Items[index]);
+		var instance = Instantiate(Items[index]);
 		var enemyInstance = instance.GetComponent<Enemy>();
 		if (enemyInstance != null) {
 			enemyInstance.Level = index;

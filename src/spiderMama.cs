@@ -29,7 +29,7 @@ public class SpiderMama : ExplodingPiecesEnemy {
 	private void CriticalHit() {
 		// Replaces the normal explosion. The damage is one more than full health, so it always
 		// kills.
-		PreInstanciatedExplosion = (GameObject)Instantiate(this.CriticalExplosion);
+		PreInstanciatedExplosion = Instantiate(CriticalExplosion);
 		ScaleAndRotateExplosion = false;
 		_criticalHit = true;
 		Touched((int)(TakeHits.MoskitoHitPoints * HitPointsFactor) + 1);

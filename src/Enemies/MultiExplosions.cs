@@ -33,8 +33,7 @@ namespace Enemies {
                 return;
             }
             int explosionRank = Random.Range(0, Explosions.Length);
-            Vector3 rndPosition = GetRandomLocation();
-            Instantiate(Explosions[explosionRank], rndPosition, GetRandomRotation());
+            Instantiate(Explosions[explosionRank], GetRandomLocation(), GetRandomRotation());
         }
 
         private Vector3 GetRandomLocation() {

@@ -55,8 +55,7 @@ namespace Levels
             {
                 return;
             }
-            var sprite = GetSprite(_levelTextureName, health);
-            WallSprite.sprite = sprite;
+            WallSprite.sprite = GetSprite(_levelTextureName, health);
             _currentHealth = health;
         }
 

@@ -55,8 +55,7 @@ namespace Enemies.GhostShark {
             while (transform.position.y != newY)
             {
                 Vector3 targetPos = new Vector3(transform.position.x, newY, transform.position.z);
-                Vector3 newPos = Vector3.MoveTowards(transform.position, targetPos, TeleportSpeed * Time.deltaTime);
-                transform.position = newPos;
+                transform.position = Vector3.MoveTowards(transform.position, targetPos, TeleportSpeed * Time.deltaTime);
                 yield return null;
             }
         }

@@ -32,8 +32,7 @@ namespace Enemies.SpiderMama
             // This stops only on exact equality, which MoveTowards reaches on its last step;
             // DeploySpeed must be positive.
             while (transform.position != targetPosition) {
-                var newPosition = Vector3.MoveTowards(transform.position, targetPosition, Time.deltaTime * DeploySpeed);
-                transform.position = newPosition;
+                transform.position = Vector3.MoveTowards(transform.position, targetPosition, Time.deltaTime * DeploySpeed);
                 yield return null;
             }
 

@@ -33,7 +33,7 @@ namespace Enemies.SpiderMama
 
         void CriticalHit() {
             // replace the final explosion
-            PreInstanciatedExplosion = (GameObject) Instantiate(CriticalExplosion);
+            PreInstanciatedExplosion = Instantiate(CriticalExplosion);
             ScaleAndRotateExplosion = false;
 
             _criticalHit = true;
