@@ -68,10 +68,10 @@ namespace Boss
             // half sprite, leaving room for the boss.
             FireBottomPosition = fireBottomPosition + 3f;
 
-            var camAppearedHorizontalSize = Camera.main.orthographicSize * 2f;
+            var camAppearedVerticalSize = Camera.main.orthographicSize * 2f;
             // Vertical speed is scaled to screen height, so it covers the screen in the same
             // travel time on any resolution.
-            _verticalSpeed = VerticalSpeedFactor * camAppearedHorizontalSize / Enemy.OriginalMoskitoTravelTime;
+            _verticalSpeed = VerticalSpeedFactor * camAppearedVerticalSize / Enemy.OriginalMoskitoTravelTime;
 
             // The collider stays off during arrival, so the boss cannot be hit until it reaches
             // the firing line.
@@ -120,13 +120,13 @@ namespace Boss
             while (GetComponent<Rigidbody2D>().velocity.x != 0f || GetComponent<Rigidbody2D>().velocity.y != 0f)
             {
                 t += Time.deltaTime / 2f;
-                var newVeclocity = Vector2.Lerp(initV, endV, t);
+                var newVelocity = Vector2.Lerp(initV, endV, t);
                 if (transform.position.y > FireTopPosition || transform.position.y < FireBottomPosition)
                 {
-                    newVeclocity = Vector2.zero;
+                    newVelocity = Vector2.zero;
                 }
 
-                GetComponent<Rigidbody2D>().velocity = newVeclocity;
+                GetComponent<Rigidbody2D>().velocity = newVelocity;
                 yield return null;
             }
         }
