@@ -186,7 +186,7 @@ public class BigShell : ABoss
     private void Shoot()
     {
         Animator.SetTrigger("Fire");
-        GameObject go = (GameObject)Instantiate(BulletPrefab);
+        GameObject go = Instantiate(BulletPrefab);
         go.transform.localScale = new Vector3(-1, 1, 1);
         go.transform.position = Muzzle.position;
     }

@@ -16,7 +16,7 @@ public class BigShellJammer : ABossWeapon
         _shieldPool = new GameObject[15];
         for (int i = 0; i < _shieldPool.Length; i++)
         {
-            _shieldPool[i] = (GameObject)Instantiate(ShieldPrefab);
+            _shieldPool[i] = Instantiate(ShieldPrefab);
             _shieldPool[i].SetActive(false);
             _shieldPool[i].transform.parent = transform;
         }
@@ -76,7 +76,7 @@ public class BigShellJammer : ABossWeapon
                 // shields may have been destroyed
                 if (shield == null)
                 {
-                    _shieldPool[i] = (GameObject)Instantiate(ShieldPrefab);
+                    _shieldPool[i] = Instantiate(ShieldPrefab);
                     shield = _shieldPool[i];
                 }
                 shield.transform.parent = transform;

@@ -18,7 +18,7 @@ public class BossNapalm : ABossWeapon
         _renderer = GetComponent<SpriteRenderer>();
         // A single cloud is made at Start and reused for each use, kept inactive until it is
         // needed.
-        GameObject go = (GameObject)Instantiate(NapalmPrefab);
+        GameObject go = Instantiate(NapalmPrefab);
         _napalm = go.GetComponent<NapalmCloud>();
         _napalm.Deactivate();
     }

@@ -17,7 +17,7 @@ public class BossTimeFreeze : ABossWeapon
     private void Start()
     {
         base.Start();
-        _freezePlayerSpriteAnimator = ((GameObject)Instantiate(FreezePlayerSpritePrefab)).GetComponent<Animator>();
+        _freezePlayerSpriteAnimator = Instantiate(FreezePlayerSpritePrefab).GetComponent<Animator>();
         // Each slot holds the bullet fired in that turn and becomes null once that bullet is
         // destroyed.
         _bullets = new CanHitBase[NumberOfShots];
@@ -72,7 +72,7 @@ public class BossTimeFreeze : ABossWeapon
         yield return new WaitForSeconds(1);
         for (int shot = 0; shot < NumberOfShots; shot++)
         {
-            CanHitBase bullet = (CanHitBase)Instantiate(IceBulletPrefab);
+            CanHitBase bullet = Instantiate(IceBulletPrefab);
             bullet.transform.position = Muzzle.position;
             bullet.OnBaseHit += () =>
                 {

@@ -28,7 +28,7 @@ public class MoskitorSuperShot : ABossWeapon
 
     private void FireSuperShot()
     {
-        GameObject go = (GameObject)Instantiate(BulletPrefab);
+        GameObject go = Instantiate(BulletPrefab);
         // A scale of -1 on x mirrors the bullet so it faces left, toward the base.
         go.transform.localScale = new Vector3(-1, 1, 1);
         go.transform.position = Muzzle.position;

@@ -30,7 +30,7 @@ public class MoskitorTesla : ABossWeapon
 
     private void FireTesla()
     {
-        GameObject go = (GameObject)Instantiate(ElecEffect);
+        GameObject go = Instantiate(ElecEffect);
         // The effect is placed at the player's ship, not at the boss.
         go.transform.position = SpaceShip.Instance.transform.position;
         MainBase.Instance.BaseHit(5f);

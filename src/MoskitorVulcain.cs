@@ -22,8 +22,7 @@ public class MoskitorVulcain : ABossWeapon
         // The speed is saved so StopVulcain can restore it, and a second Use before the stop
         // overwrites it.
         _previousSpeed = _parent.rigidbody2D.velocity;
-        Vector2 speed = _previousSpeed * FractionOfPreviousSpeed;
-        _parent.rigidbody2D.velocity = speed;
+        _parent.rigidbody2D.velocity = _previousSpeed * FractionOfPreviousSpeed;
         Animator.SetTrigger("FireVulcain");
         // With BulletsPerSecond of 5, the first bullet leaves at 0.4 seconds and then one every
         // 0.2 seconds; a value of zero gives an infinite repeat rate.
@@ -38,7 +37,7 @@ public class MoskitorVulcain : ABossWeapon
 
     private void FireVulcain()
     {
-        GameObject go = (GameObject)Instantiate(BulletPrefab);
+        GameObject go = Instantiate(BulletPrefab);
         go.transform.localScale = new Vector3(-1, 1, 1);
         go.transform.position = Muzzle.position;
     }

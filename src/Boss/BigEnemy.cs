@@ -27,7 +27,7 @@ namespace Boss
         private IEnumerator ExplodeAndWait()
         {
             BigBoom.ExplosionBox = GetComponent<Collider2D>();
-            var boom = Instantiate(BigBoom.gameObject, transform.position, Quaternion.identity) as GameObject;
+            var boom = Instantiate(BigBoom.gameObject, transform.position, Quaternion.identity);
             boom.transform.parent = transform;
             DropScrapsProgressively(BigBoom.ExplosionsDuration);
             while (boom != null)
@@ -54,7 +54,7 @@ namespace Boss
             wallBox.size = new Vector2(0.01f, explosionYSize);
             WallBoom.ExplosionBox = wallBox;
 
-            var wallboom = Instantiate(WallBoom.gameObject, transform.position, Quaternion.identity) as GameObject;
+            var wallboom = Instantiate(WallBoom.gameObject, transform.position, Quaternion.identity);
             // Detached so the explosion stays where it is even if the enemy moves or dies.
             wallboom.transform.parent = null;
 

@@ -39,7 +39,7 @@ namespace Boss.Moskitor.MoskitorAtomicNode
         }
         private void CreateAtomicBullet()
         {
-            var atomicBullet = (GameObject)Instantiate(BulletPrefab);
+            var atomicBullet = Instantiate(BulletPrefab);
             // Mirrored on x so the bullet faces left.
             atomicBullet.transform.localScale = new Vector3(-1, 1, 1);
             atomicBullet.transform.position = BulletStart.position;

@@ -27,8 +27,7 @@ namespace Boss.Moskitor.MoskitorVulcain
         {
             // Saved so StopVulcain can put back the exact velocity it had before firing.
             _previousSpeed = _parent.GetComponent<Rigidbody2D>().velocity;
-            Vector2 speed = _previousSpeed * FractionOfPreviousSpeed;
-            _parent.GetComponent<Rigidbody2D>().velocity = speed;
+            _parent.GetComponent<Rigidbody2D>().velocity = _previousSpeed * FractionOfPreviousSpeed;
             Animator.SetTrigger("FireVulcain");
             // With BulletsPerSecond 5 a bullet fires every 0.2 s after the first at 0.4 s; zero
             // would make the rate infinite.

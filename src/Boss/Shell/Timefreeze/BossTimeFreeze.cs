@@ -25,7 +25,7 @@ namespace Boss.Shell.Timefreeze
         {
             base.Start();
             // One freeze overlay is made at start and toggled for each freeze.
-            _freezePlayerSpriteAnimator = Instantiate(FreezePlayerSpritePrefab).GetComponent<Animator>(); ;
+            _freezePlayerSpriteAnimator = Instantiate(FreezePlayerSpritePrefab).GetComponent<Animator>();
             _bullets = new CanHitBase[NumberOfShots];
         }
 
