@@ -94,13 +94,13 @@ public class DOTEffect: MonoBehaviour
                 }
             }
         }
-        DOTEffect acid = enemy.gameObject.AddComponent<DOTEffect>();
-        acid.EffectName = effectName;
-        acid.Duration = duration;
-        acid.Damage = damage;
-        acid.Interval = interval;
-        acid.MinimunLifeTime = minDuration;
-        acid.EffectPrefab = effect;
-        acid.StartDOT(enemy);
+        DOTEffect dotEffect = enemy.gameObject.AddComponent<DOTEffect>();
+        dotEffect.EffectName = effectName;
+        dotEffect.Duration = duration;
+        dotEffect.Damage = damage;
+        dotEffect.Interval = interval;
+        dotEffect.MinimunLifeTime = minDuration;
+        dotEffect.EffectPrefab = effect;
+        dotEffect.StartDOT(enemy);
     }
 }

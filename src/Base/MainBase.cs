@@ -79,10 +79,10 @@ namespace Base
                 enemy.WallTouched();
             }
 
-            var hitPoint = other.GetComponent<Enemy>();
-            if (hitPoint != null)
+            var hittingEnemy = other.GetComponent<Enemy>();
+            if (hittingEnemy != null)
             {
-                BaseHit(hitPoint.DamageDealtOnImpact);
+                BaseHit(hittingEnemy.DamageDealtOnImpact);
             }
         }
 
@@ -108,9 +108,9 @@ namespace Base
 
             // The health before the hit is kept as an int so the stats receive the change in whole
             // points, a negative number; e.g. 57.8 hit by 10 gives 47 minus 57, which is -10.
-            var hitPoints = (int)BaseHealth;
+            var healthBefore = (int)BaseHealth;
             BaseHealth = Mathf.Max(0f, BaseHealth - damage);
-            Init.Story.Stats.Instance.AddWallDamage((int)BaseHealth - hitPoints);
+            Init.Story.Stats.Instance.AddWallDamage((int)BaseHealth - healthBefore);
             WallDamage.SetHealth((int) BaseHealth);
 
             // Destruction fires once only; later hits at zero health update the labels but raise

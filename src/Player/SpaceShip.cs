@@ -63,7 +63,7 @@ namespace Player
         public bool   CanFire     { get; private set; }
 
         public event ShipConnectedEvent    OnShipConnected;
-        public event ShipConnectedEvent    OnShipDisconnected;
+        public event ShipDisconnectedEvent OnShipDisconnected;
         public float                       ReloadZone { get; private set; }
 
         public Toggle BigGunButton;

@@ -26,7 +26,7 @@ namespace Player.SpecialAbilities
             JAMMER
         }
 
-        public delegate void OnAbilityCrateEarnedHandler(SpecialAbilities bigGunType);
+        public delegate void OnAbilityCrateEarnedHandler(SpecialAbilities specialAbility);
         public static event OnAbilityCrateEarnedHandler OnAbilityCrateEarned;
 
         public abstract SpecialAbilities SpecialAbilityType { get; }

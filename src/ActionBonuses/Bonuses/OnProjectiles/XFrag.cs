@@ -12,7 +12,7 @@ namespace ActionBonuses.Bonuses.OnProjectiles
         /// </summary>
         public override string OnBonusText { get { return (KillsRequired == 2 ? "DOUBLE FRAG" : (KillsRequired == 3 ? "TRIPLE FRAG" : "MULTIFRAG")); } }
 
-        private bool _alreadyHappend;
+        private bool _alreadyHappened;
 
         public int KillsRequired;
 
@@ -29,11 +29,11 @@ namespace ActionBonuses.Bonuses.OnProjectiles
             }
 
             // Only kills count, and at most one grant happens per enable cycle.
-            if (thing.HitPoints > 0f || _alreadyHappend) return;
+            if (thing.HitPoints > 0f || _alreadyHappened) return;
             _killsDone++;
             if (_killsDone >= KillsRequired)
             {
-                _alreadyHappend = true;
+                _alreadyHappened = true;
                 GiveBonus();
             }
         }
@@ -46,7 +46,7 @@ namespace ActionBonuses.Bonuses.OnProjectiles
             base.OnEnable();
             // Clears the one-shot flag so a pooled projectile can earn the bonus again when
             // reused.
-            _alreadyHappend = false;
+            _alreadyHappened = false;
         }
     }
 }

@@ -21,10 +21,10 @@ namespace Player.BigGuns.AtomicNode {
             --Rounds;
             
             var width = BulletPrefab.GetComponent<SpriteRenderer>().sprite.bounds.extents.x;
-            var offset = new Vector3(Muzzle.position.x + width, Muzzle.position.y, Muzzle.position.z);
+            var spawnPosition = new Vector3(Muzzle.position.x + width, Muzzle.position.y, Muzzle.position.z);
             
               
-            Instantiate(BulletPrefab, offset, Muzzle.rotation);
+            Instantiate(BulletPrefab, spawnPosition, Muzzle.rotation);
             SpaceShip.Instance.CanInterruptBG = false;
             NotifyWeaponFired();
         }
