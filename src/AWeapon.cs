@@ -213,11 +213,11 @@ public abstract class AWeapon : MonoBehaviour
 	private void GiveReward()
 	{
 		// Text on middle of screen
-		GameObject text = GameObject.Instantiate(ActionBonusGiver.Instance.BonusTextPrefab, _screenCenter, Quaternion.identity) as GameObject;
+		GameObject text = GameObject.Instantiate(ActionBonusGiver.Instance.BonusTextPrefab, _screenCenter, Quaternion.identity);
 		text.transform.SetParent(ActionBonusGiver.Instance.TextParent);
 
 		// Create prefab
-		GameObject reward = GameObject.Instantiate(RewardPrefab, _worldScreenCenter, Quaternion.identity) as GameObject;
+		GameObject reward = GameObject.Instantiate(RewardPrefab, _worldScreenCenter, Quaternion.identity);
 
 		// Add rounds to children
 		BigGunGarbage bigGunGarbage = reward.GetComponentInChildren<BigGunGarbage>();

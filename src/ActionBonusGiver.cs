@@ -43,7 +43,7 @@ public class ActionBonusGiver : MonoBehaviour
     {
         AudioController.Play("EGP_Total Frag Bonus 05_mono");
 
-        GameObject bonusBoxInScreen = (GameObject) Instantiate(BonusTextPrefab);
+        GameObject bonusBoxInScreen = Instantiate(BonusTextPrefab);
         // Scales the text with the reward: 5 gives 1, 30 gives 2, 0 gives 0.8.
         float normalizer = (bonus.Reward - 5f)/25f + 1;
         bonusBoxInScreen.transform.localScale = new Vector3(normalizer, normalizer, normalizer);
@@ -129,7 +129,7 @@ public class ActionBonusGiver : MonoBehaviour
 
     private GameObject InstantiateOne()
     {
-        GameObject scrap = (GameObject) Instantiate(BonusPrefab);
+        GameObject scrap = Instantiate(BonusPrefab);
         scrap.transform.parent = transform;
         scrap.SetActive(false);
         return scrap;

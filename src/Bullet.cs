@@ -121,7 +121,7 @@ public abstract class Bullet : MonoBehaviour
             return;
 
         // destroyed!
-        GameObject boom = (GameObject) Instantiate(ExplosionAnimation);
+        GameObject boom = Instantiate(ExplosionAnimation);
         boom.transform.position = transform.position;
 
         if (DestroyWhenExplode)

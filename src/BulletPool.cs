@@ -63,7 +63,7 @@ public class BulletPool : MonoBehaviour
         // caller must.
         for (int i = 0; i < NbInEachPool; i++)
         {
-            pool[i] = ((GameObject) Instantiate(prefab)).GetComponent<Bullet>();
+            pool[i] = Instantiate(prefab).GetComponent<Bullet>();
             pool[i].gameObject.SetActive(false);
             pool[i].gameObject.transform.parent = _poolStorage.transform;
         }

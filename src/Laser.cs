@@ -25,7 +25,7 @@ public class Laser : ABigGun
 
         // The visual is parented to the muzzle so it follows the ship; it stays hidden until the
         // beam goes live.
-        _laserShotVisual = (GameObject) Instantiate(LaserShotVisual);
+        _laserShotVisual = Instantiate(LaserShotVisual);
         _laserShotVisual.transform.parent = Muzzle;
         _laserShotVisual.transform.localPosition = Vector2.zero;
 
@@ -71,7 +71,7 @@ public class Laser : ABigGun
 
             float totalDmg = th.Touched(damages);
 
-            GameObject hitEffect = Instantiate(LaserHitPrefab) as GameObject;
+            GameObject hitEffect = Instantiate(LaserHitPrefab);
             hitEffect.transform.position = th.transform.position;
 
             if (OnDamageDealt != null)

@@ -20,7 +20,7 @@ public class Supershot : ABigGun
         // true.
         SpaceShip.Instance.CanInterruptBG = false;
 
-        GameObject bullet = (GameObject) Instantiate(SuperShotBulletPrefab);
+        GameObject bullet = Instantiate(SuperShotBulletPrefab);
         bullet.transform.position = Muzzle.position;
         NotifyWeaponFired();
         // One round per shot, so the gun retracts right after spawning the bullet.

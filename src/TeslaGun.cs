@@ -25,7 +25,7 @@ public class TeslaGun : ABigGun
         Enemy[] enemies = Enemy.GetAllLivingEnemies();
         foreach(Enemy e in enemies)
         {
-            GameObject hit = (GameObject) Instantiate(HitPrefab);
+            GameObject hit = Instantiate(HitPrefab);
             hit.transform.Rotate(Vector3.forward, Random.value*180f);
 
             // Damage is scaled by the moskito hit points, so a factor of 1 deals that amount to

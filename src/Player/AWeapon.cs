@@ -145,9 +145,8 @@ namespace Player {
 
 		public int Reload(int nb) {
 			
-			var newNb = Rounds + nb;
 			// Ammunition is capped at MaxRounds; e.g. 8 rounds plus 5 with a max of 10 gives 10.
-			Rounds = Mathf.Min(newNb, MaxRounds);
+			Rounds = Mathf.Min(Rounds + nb, MaxRounds);
 
 			return Rounds;
 		}

@@ -55,10 +55,10 @@ namespace Player.SpecialAbilities
 
         protected override void GiveReward()
         {
-            GameObject entity = Instantiate(ActionBonusGiver.Instance.BonusTextPrefab, ScreenCenter, Quaternion.identity) as GameObject;
+            GameObject entity = Instantiate(ActionBonusGiver.Instance.BonusTextPrefab, ScreenCenter, Quaternion.identity);
             entity.transform.SetParent(ActionBonusGiver.Instance.TextParent);
 
-            GameObject rewardEntity = Instantiate(RewardPrefab, WorldScreenCenter, Quaternion.identity) as GameObject;
+            GameObject rewardEntity = Instantiate(RewardPrefab, WorldScreenCenter, Quaternion.identity);
 
             // Without this component the method returns after spawning the text but before filling
             // it, and no crate event is raised.

@@ -25,8 +25,8 @@ namespace Player.SpecialAbilities.Jammer
 
             _canMove = true;
             // A single wave is made once and toggled for each use.
-            _wave = Instantiate(WavePrefab) as GameObject;
-            _wave.gameObject.SetActive(false);
+            _wave = Instantiate(WavePrefab);
+            _wave.SetActive(false);
         }
 
         private void SpecialAbilityIsLive()
@@ -56,7 +56,7 @@ namespace Player.SpecialAbilities.Jammer
             AudioController.Play("jammer");
             if (OnJammed != null)
                 OnJammed();
-            _wave.gameObject.SetActive(true);
+            _wave.SetActive(true);
 
             TakeHits[] obstacles = FindObjectsOfType<TakeHits>();
             for (int i = 0; i < obstacles.Length; i++)
@@ -89,7 +89,7 @@ namespace Player.SpecialAbilities.Jammer
                 OnUnjammed();
             AudioController.Stop("jammer");
             SpaceShip.Instance.RetractSpecialAbility();
-            _wave.gameObject.SetActive(false);
+            _wave.SetActive(false);
         }
 
         private IEnumerator ResetVelocity(Enemy enemy, float inSeconds)
