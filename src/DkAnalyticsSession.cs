@@ -65,7 +65,7 @@ public class DkAnalyticsSession : MonoBehaviour
     public void SendWWW(string collection, JSONObject json)
     {
         // Supplying body bytes makes WWW POST the JSON as UTF-8.
-        var www = new WWW("http://analytics.example/api/" + collection, Encoding.UTF8.GetBytes(json.ToString()));
+        var www = new WWW(DkAnalyticsSdk.DkAnalytics.Url + "/" + collection, Encoding.UTF8.GetBytes(json.ToString()));
         _waiting.Enqueue(www);
     }
 

@@ -46,7 +46,7 @@ public class YamchievementDisplay : MonoBehaviour
 
     void CreateIcon(Yamchievement achievement)
     {
-        GameObject icon = (GameObject) Instantiate(DisplayPrefab);
+        GameObject icon = Instantiate(DisplayPrefab);
         RectTransform rectTransform = icon.GetComponent<RectTransform>();
         rectTransform.SetParent(Content.transform, false);
         YamchievementIcon img = icon.GetComponent<YamchievementIcon>();
