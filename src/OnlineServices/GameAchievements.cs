@@ -95,8 +95,7 @@ namespace OnlineServices
         {
             // SingleOrDefault throws if more than one Moskitor is frozen.
             Enemy enemy = frozenEnemies.SingleOrDefault(e => e.Type == Enemy.EnemiesTypes.Moskitor);
-            Moskitor moskitor = null;
-            if (enemy != null) moskitor = enemy as Moskitor;
+            Moskitor moskitor = enemy as Moskitor;
             if (moskitor != null && moskitor.CurrentBehaviour == Boss.ABoss.State.AttackingWall)
             {
                 AchievementsConnection.Report(Names.CantTouchThis);

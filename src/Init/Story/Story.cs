@@ -170,18 +170,18 @@ namespace Init.Story
             var orderedLevels = GetOrderedLevelsForWall(UI.MainMenu.WallSelector.SelectedWall);
             // Takes the level after the selected one in day order. This is null when the selected
             // level is last or is not on the selected wall.
-            var selectedlevel = orderedLevels.SkipWhile(x => x.Obj["levelfile"].Str != UI.MainMenu.LevelSelector.SelectedLevel).ElementAtOrDefault(1);
+            var nextLevel = orderedLevels.SkipWhile(x => x.Obj["levelfile"].Str != UI.MainMenu.LevelSelector.SelectedLevel).ElementAtOrDefault(1);
 
-            if (selectedlevel == null)
+            if (nextLevel == null)
             {
                 return null;
             }
             // A level with an empty or absent "required" is always reachable.
-            if (!selectedlevel.Obj.ContainsKey("required") || selectedlevel.Obj["required"].Str == string.Empty)
+            if (!nextLevel.Obj.ContainsKey("required") || nextLevel.Obj["required"].Str == string.Empty)
             {
-                return selectedlevel.Obj;
+                return nextLevel.Obj;
             }
-            return (IsLevelUnlocked(selectedlevel)) ? selectedlevel.Obj : null;
+            return (IsLevelUnlocked(nextLevel)) ? nextLevel.Obj : null;
         }
 
         public bool IsLevelUnlocked(Boomlagoon.JSON.JSONValue level)
@@ -236,8 +236,7 @@ namespace Init.Story
             var levels = StoryHelper.Levels(_story);
             var filteredLevels = levels.Where(x => x != null && x.Obj.ContainsKey("wall") && x.Obj.ContainsKey("day") && x.Obj["wall"].Str == wallName);
             // OrderBy is stable, so levels on the same day keep their file order.
-            var orderedLevels = filteredLevels.OrderBy(x => x.Obj["day"].Number);
-            return orderedLevels;
+            return filteredLevels.OrderBy(x => x.Obj["day"].Number);
         }
 
         /// <summary>
