@@ -29,8 +29,8 @@ public class Default
     public static string getJSONStory(bool staging)
     {
         string storyFile = staging ? DEFAULT_STAGING_STORY_FILE : DEFAULT_STORY_FILE;
-        TextAsset level = Resources.Load(storyFile) as TextAsset;
-        return level.text;
+        TextAsset story = Resources.Load(storyFile) as TextAsset;
+        return story.text;
     }
 
 }

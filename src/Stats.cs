@@ -302,35 +302,35 @@ public class Stats
     private bool Contains(string key, bool onlyCurrentWave)
     {
         // Unlike GetCount, this does not create the key.
-        JSONObject object1 = onlyCurrentWave ? _currentLevelStatistics : Statistics;
+        JSONObject statistics = onlyCurrentWave ? _currentLevelStatistics : Statistics;
 
-        return object1.ContainsKey(key);
+        return statistics.ContainsKey(key);
     }
 
     private int GetCount(string key, bool onlyCurrentWave)
     {
-        JSONObject object1 = onlyCurrentWave ? _currentLevelStatistics : Statistics;
+        JSONObject statistics = onlyCurrentWave ? _currentLevelStatistics : Statistics;
 
         // Reading a missing key adds it at 0, so reads also grow the saved object.
-        if (!object1.ContainsKey(key))
+        if (!statistics.ContainsKey(key))
         {
-            object1.Add(key, 0);
+            statistics.Add(key, 0);
         }
 
-        return (int) object1[key].Number;
+        return (int) statistics[key].Number;
     }
 
     private void SetStat(string key, int value, bool onlyCurrentWave)
     {
-        JSONObject object1 = onlyCurrentWave ? _currentLevelStatistics : Statistics;
+        JSONObject statistics = onlyCurrentWave ? _currentLevelStatistics : Statistics;
 
-        if (!object1.ContainsKey(key))
+        if (!statistics.ContainsKey(key))
         {
-            object1.Add(key, 0);
+            statistics.Add(key, 0);
         }
 
-        int previous = (int) object1[key].Number;
-        object1[key].Number = value;
+        int previous = (int) statistics[key].Number;
+        statistics[key].Number = value;
 
         // Setting a value also notifies listeners.
         if (onlyCurrentWave)
@@ -359,18 +359,18 @@ public class Stats
 
     public int GetKillCount(Enemy.EnemiesTypes type, bool onlyCurrentWave)
     {
-        int obsLvl = 0;
+        int level = 0;
 
         int killCount = 0;
-        string key = type + obsLvl.ToString() + EnemyKilledKey;
+        string key = type + level.ToString() + EnemyKilledKey;
 
         // Sums levels from 0 up to the first missing one. Moskito0Killed=4 and Moskito1Killed=2
         // give 6, while Moskito1Killed alone gives 0.
         while (Contains(key, onlyCurrentWave))
         {
             killCount += GetCount(key, onlyCurrentWave);
-            key = type + (obsLvl + 1).ToString() + EnemyKilledKey;
-            obsLvl++;
+            key = type + (level + 1).ToString() + EnemyKilledKey;
+            level++;
         }
 
         return killCount;

@@ -7,8 +7,8 @@ namespace Marks
         public override bool Obtained()
         {
             // The bonus key has to match the key Stats records.
-            int massacreCount = Stats.Instance.GetInGameBonusCount("EXTERMINATION", true);
-            return massacreCount >= 2;
+            int exterminationCount = Stats.Instance.GetInGameBonusCount("EXTERMINATION", true);
+            return exterminationCount >= 2;
         }
     }
 }

@@ -38,15 +38,15 @@ namespace Marks
                 result.AddLast(mark);
                 Init.Story.Stats.Instance.AddMark(mark.DataPrefab.Name);
             }
-            Mark[] aValue = new Mark[result.Count];
-            result.CopyTo(aValue, 0);
-            _retrievedMarks = aValue;
+            Mark[] earnedMarks = new Mark[result.Count];
+            result.CopyTo(earnedMarks, 0);
+            _retrievedMarks = earnedMarks;
             _alreadyRetrieved = true;
             if (OnMarkDistribution != null)
             {
-                OnMarkDistribution(aValue.Length);
+                OnMarkDistribution(earnedMarks.Length);
             }
-            return aValue;
+            return earnedMarks;
         }
     }
 }

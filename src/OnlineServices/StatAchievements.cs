@@ -42,7 +42,7 @@ namespace OnlineServices {
         /// </summary>
         void CheckReportFromStat(string statKey, int previousTotalValue, int newTotalValue, int previousGameValue, int newGameValue) {
 
-            ReportInGameBonusAchivemements(statKey, newTotalValue);
+            ReportInGameBonusAchievements(statKey, newTotalValue);
             ReportMarkRelatedAchievements(statKey, newTotalValue);
             ReportSpecificEnemyAchievements(statKey);
 
@@ -71,7 +71,7 @@ namespace OnlineServices {
         /// Only keys that both start with "IGB_" and end with "BOUNCEKILL" count; this one is
         /// batched rather than reported at once.
         /// </summary>
-        private void ReportInGameBonusAchivemements(string statKey, int newTotalValue) {
+        private void ReportInGameBonusAchievements(string statKey, int newTotalValue) {
 
             bool isIGB = statKey.StartsWith("IGB_");
 
