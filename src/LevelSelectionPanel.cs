@@ -92,11 +92,11 @@ public class LevelSelectionPanel : MonoBehaviour
         bool isBoss = level.ContainsKey("boss") && level["boss"].Boolean == isBossTrue;
         if (isBoss)
         {
-            instance = (GameObject)Instantiate(BossIconPrefab);
+            instance = Instantiate(BossIconPrefab);
         }
         else
         {
-            instance = (GameObject)Instantiate(LevelIconPrefab);
+            instance = Instantiate(LevelIconPrefab);
         }
 
         RectTransform instanceRt = instance.GetComponent<RectTransform>();

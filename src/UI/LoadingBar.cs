@@ -37,7 +37,7 @@ namespace UI
 		/// </summary>
 		private void UpdateProgress()
 		{
-			var percentage = ((float)_stepsDone)/((float)_numberOfSteps);
+			var percentage = ((float)_stepsDone)/_numberOfSteps;
 			ImageToFill.fillAmount = Mathf.Clamp01(percentage);
 			UpdateText();
 		}
