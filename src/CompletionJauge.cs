@@ -10,7 +10,7 @@ public class CompletionJauge : MonoBehaviour {
 		this._completionImage = this.GetComponent<Image> ();
 	}
 
-	public void SetupCompletion(C advancement)
+	public void SetupCompletion(Advancement advancement)
 	{
 		if (_completionImage != null)
 		{
@@ -20,7 +20,7 @@ public class CompletionJauge : MonoBehaviour {
 		}
 	}
 	
-	public struct C 
+	public struct Advancement
 	{
 		public float Current;
 		public float Total;

@@ -26,7 +26,7 @@ public class GameCheat : MonoBehaviour
     float _elapsedTime;
     int _index;
 
-    bool _spawnStoped;
+    bool _spawnStopped;
 
     void Update()
     {
@@ -142,18 +142,18 @@ public class GameCheat : MonoBehaviour
             return;
         }
 
-        // Toggles the spawn; _spawnStoped records which request was sent last.
+        // Toggles the spawn; _spawnStopped records which request was sent last.
         if (Input.GetKeyDown("s"))
         {
-            if (_spawnStoped)
+            if (_spawnStopped)
             {
                 YAMGEnemiesSpawn.Instance.RequestSpawnResume();
-                _spawnStoped = false;
+                _spawnStopped = false;
                 return;
             }
 
             YAMGEnemiesSpawn.Instance.RequestSpawnStop();
-            _spawnStoped = true;
+            _spawnStopped = true;
 
         }
     }

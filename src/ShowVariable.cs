@@ -35,8 +35,8 @@ public class ShowVariable : MonoBehaviour {
 	/// </summary>
 	private String[] GetVarValues()
 	{
-		int i = 0;
-		String[] rep = new String[VariableNames.Length];
+		int nbFound = 0;
+		String[] values = new String[VariableNames.Length];
 
 		foreach (MonoBehaviour mono in Target.GetComponents<MonoBehaviour>())
 		{
@@ -45,27 +45,27 @@ public class ShowVariable : MonoBehaviour {
 			foreach (String varName in VariableNames)
 			{
 				int slot = Array.IndexOf(VariableNames, varName);
-				if(rep[slot] != null)
+				if(values[slot] != null)
 					continue;
 				FieldInfo field = monoType.GetField(varName);
 				if(field != null)
 				{
-					rep[slot] = field.GetValue(mono).ToString();
-					++i;
+					values[slot] = field.GetValue(mono).ToString();
+					++nbFound;
 					continue;
 				}
 				PropertyInfo prop = monoType.GetProperty(varName);
 				if(prop != null)
 				{
-					rep[slot] = prop.GetValue(mono, null).ToString();
-					++i;
+					values[slot] = prop.GetValue(mono, null).ToString();
+					++nbFound;
 					continue;
 				}
 			}
 		}
 		// Only logs when fewer values than names were found; slots without a value stay null.
-		if(i != VariableNames.Length)
-			Debug.Log( String.Format("Couldn't find all variables (found {0}/{1})", i, VariableNames.Length));
-		return rep;
+		if(nbFound != VariableNames.Length)
+			Debug.Log( String.Format("Couldn't find all variables (found {0}/{1})", nbFound, VariableNames.Length));
+		return values;
 	}
 }

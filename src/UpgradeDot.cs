@@ -44,7 +44,7 @@ public class UpgradeDot : MonoBehaviour {
 		var totalUpgrades = jsonItem ["prices"].Array.Length;
 		
 		// Sent to children so any CompletionJauge below this dot updates.
-		this.BroadcastMessage ("SetupCompletion", new CompletionJauge.C { Current = this._level, Total = totalUpgrades }, SendMessageOptions.DontRequireReceiver);
+		this.BroadcastMessage ("SetupCompletion", new CompletionJauge.Advancement { Current = this._level, Total = totalUpgrades }, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void ValueChanged(bool isOn) 

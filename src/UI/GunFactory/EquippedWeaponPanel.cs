@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace UI.GunFactory {
 	public class EquippedWeaponPanel : MonoBehaviour {
-		public event Action<ABigGun.BigGunType> BigBunEquipped = a => {};
+		public event Action<ABigGun.BigGunType> BigGunEquipped = a => {};
 		public event Action<ASpecialAbility.SpecialAbilities> SpecialAbilityEquipped = a => {};
 
 		public static EquippedWeaponPanel Instance { get; private set; }
@@ -78,7 +78,7 @@ namespace UI.GunFactory {
 			EquippedToggleSA.IsOn = !IsBigGun;
 			if (IsBigGun) {
 				ABigGun.SelectedBigGun = _bigGun;
-				BigBunEquipped(_bigGun);
+				BigGunEquipped(_bigGun);
 			}
 			else {
 				ASpecialAbility.SelectedSpecialAbility = _specAb;

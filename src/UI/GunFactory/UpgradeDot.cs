@@ -25,7 +25,7 @@ namespace UI.GunFactory
 
         public void Reload(UpgradeData upgrade)
         {
-            _completionGauge.SetupCompletion(new CompletionJauge.C{
+            _completionGauge.SetupCompletion(new CompletionJauge.Advancement{
                 Current = upgrade.Level,
                 Total = upgrade.TotalLevels
             });

@@ -30,17 +30,17 @@ namespace UI.MainMenu
 
             // Normalized positions run from 0 at the bottom to 1 at the top. For example, a height
             // of 0.2 with 1 line from the bottom and 2 from the top gives 0.2 and 0.6.
-            float dt = LineNormalizedHeight * LineNumberFromBottom;
-            float dtop = 1.0f - (LineNormalizedHeight * LineNumberFromTop);
-            if (dt < ScrollArea.verticalNormalizedPosition)
+            float bottomTarget = LineNormalizedHeight * LineNumberFromBottom;
+            float topTarget = 1.0f - (LineNormalizedHeight * LineNumberFromTop);
+            if (bottomTarget < ScrollArea.verticalNormalizedPosition)
             {
-                Smoother.GoTo(dt);
+                Smoother.GoTo(bottomTarget);
             }
 
             // The top check runs last, so when both limits apply, the top target wins.
-            if (dtop > ScrollArea.verticalNormalizedPosition)
+            if (topTarget > ScrollArea.verticalNormalizedPosition)
             {
-                Smoother.GoTo(dtop);
+                Smoother.GoTo(topTarget);
             }
         }
     }

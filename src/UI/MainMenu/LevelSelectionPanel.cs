@@ -103,9 +103,9 @@ namespace UI.MainMenu
 
             rectTransform.SetParent(Content.transform, false);
 
-            var LevelSel = newLevelIcon.GetComponent<LevelSelector>();
-            LevelSel.LevelName = level["levelfile"].Str;
-            _sortedLevelSelectors.AddLast(LevelSel);
+            var levelSelector = newLevelIcon.GetComponent<LevelSelector>();
+            levelSelector.LevelName = level["levelfile"].Str;
+            _sortedLevelSelectors.AddLast(levelSelector);
 
             var toggle = newLevelIcon.GetComponentInChildren<Toggle>();
             toggle.isOn = false;
@@ -122,11 +122,11 @@ namespace UI.MainMenu
 
             if (boss)
             {
-                LevelSel.Setup(completion, lockedByBoss);
+                levelSelector.Setup(completion, lockedByBoss);
             }
             else
             {
-                LevelSel.Setup(completion, lockedByBoss, lvlNum);
+                levelSelector.Setup(completion, lockedByBoss, lvlNum);
             }
         }
 

@@ -17,10 +17,10 @@ namespace UI.MainMenu
             float width = MenuCanvasTransform.rect.width;
             float speed = width / AnimTime;
 
-            foreach (var menuElel in MenuElements)
+            foreach (var menuElement in MenuElements)
             {
-                menuElel.Init(width, speed);
-                menuElel.GoToPositionNow(0);
+                menuElement.Init(width, speed);
+                menuElement.GoToPositionNow(0);
             }
         }
 
@@ -29,15 +29,15 @@ namespace UI.MainMenu
         /// </summary>
         public void GoToPosition(int menuIndex, bool now)
         {
-            foreach (var menuElel in MenuElements)
+            foreach (var menuElement in MenuElements)
             {
                 if (now)
                 {
-                    menuElel.GoToPositionNow(menuIndex);
+                    menuElement.GoToPositionNow(menuIndex);
                 }
                 else
                 {
-                    menuElel.GoToPosition(menuIndex);
+                    menuElement.GoToPosition(menuIndex);
                 }
 
             }

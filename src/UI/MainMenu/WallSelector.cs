@@ -7,7 +7,7 @@ namespace UI.MainMenu {
     /// One wall entry in level select. The GameObject's name is the wall id saved in prefs.
     /// </summary>
     public class WallSelector : MonoBehaviour {
-        public delegate void WallSelectedEvent(string levelName, bool selected);
+        public delegate void WallSelectedEvent(string wallName, bool selected);
         public WallSelectedEvent OnWallSelected;
 
         public Texture2D LevelBackground;
