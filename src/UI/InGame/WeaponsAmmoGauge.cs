@@ -19,7 +19,7 @@ namespace UI.InGame
 			{
 				// MaxRounds of zero gives a non-finite fill.
 				BigGunAmmoFill.fillAmount = (float)Player.SpaceShip.Instance.CurrentBigGun.Rounds /
-				                            (float)Player.SpaceShip.Instance.CurrentBigGun.MaxRounds;
+				                            Player.SpaceShip.Instance.CurrentBigGun.MaxRounds;
 			}
 			else
 			{
@@ -29,7 +29,7 @@ namespace UI.InGame
 			if (Player.SpaceShip.Instance.CurrentSpecialAbility != null)
 			{
 				SpecialAbilityAmmoFill.fillAmount = (float) Player.SpaceShip.Instance.CurrentSpecialAbility.Rounds /
-				                                    (float) Player.SpaceShip.Instance.CurrentSpecialAbility.MaxRounds;
+				                                    Player.SpaceShip.Instance.CurrentSpecialAbility.MaxRounds;
 			}
 			else
 			{
