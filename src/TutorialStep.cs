@@ -62,11 +62,11 @@ public class TutorialStep : MonoBehaviour, IDisposable {
             return;
         }
 
-        var sqNons = GetComponents<SineQuaNon>();
-        foreach (var sqNon in sqNons)
+        var conditions = GetComponents<SineQuaNon>();
+        foreach (var condition in conditions)
         {
             // The first failing condition skips the step and hands over to NextStep.
-            if (!sqNon.Query())
+            if (!condition.Query())
             {
                 if (NextStep) NextStep.gameObject.SetActive(true);
                 gameObject.SetActive(false);

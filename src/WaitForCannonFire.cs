@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class WaitForCannonFire : MonoBehaviour {
 
-    private bool _good = false;
+    private bool _bulletSeen = false;
 
     void Start()
     {
@@ -20,7 +20,7 @@ public class WaitForCannonFire : MonoBehaviour {
     {
 		if (FindObjectsOfType<Bullet>().Length > 0)
         {
-            _good = true;
+            _bulletSeen = true;
         }
     }
 
@@ -29,7 +29,7 @@ public class WaitForCannonFire : MonoBehaviour {
     /// </summary>
     void DoCheckFire()
     {
-        if (_good)
+        if (_bulletSeen)
         {
             SendMessage("StepOutVerified", SendMessageOptions.DontRequireReceiver);
         }

@@ -12,12 +12,12 @@ namespace UI.InGame
 		public long AverageFps { get { return (long) _averageFps; } }
 
 		private float _averageFps;
-		private int qty;
+		private int _nbFrames;
 
 		private void Update()
 		{
-			qty++;
-			_averageFps += ((1/Time.deltaTime) - _averageFps)/qty;
+			_nbFrames++;
+			_averageFps += ((1/Time.deltaTime) - _averageFps)/_nbFrames;
 		}
 
 		private void OnGUI()

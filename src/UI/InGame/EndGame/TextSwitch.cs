@@ -62,16 +62,16 @@ namespace UI.InGame.EndGame
 			// A negative offset means the text is still sliding in from the left.
 			if (TextUI.rectTransform.offsetMin.x < -0.001)
 			{
-				var newDisplacemtnt = TextUI.rectTransform.offsetMin.x;
+				var newDisplacement = TextUI.rectTransform.offsetMin.x;
 				var displacement = Speed*Time.deltaTime;
-				newDisplacemtnt += displacement;
-				if (newDisplacemtnt > 0.001f)
+				newDisplacement += displacement;
+				if (newDisplacement > 0.001f)
 				{
-					newDisplacemtnt = 0;
+					newDisplacement = 0;
 					OnTextInPlace();
 				}
-				TextUI.rectTransform.offsetMin = new Vector2(newDisplacemtnt, 0);
-				TextUI.rectTransform.offsetMax = new Vector2(newDisplacemtnt, 0);
+				TextUI.rectTransform.offsetMin = new Vector2(newDisplacement, 0);
+				TextUI.rectTransform.offsetMax = new Vector2(newDisplacement, 0);
 			}
 			else
 			{
