@@ -28,9 +28,9 @@ public class ScreenShake : MonoBehaviour
         {
             // Offset length is at most the amount times ShakeFactor; amount 2 and factor 0.5 give
             // up to 1 unit.
-            Vector3 pp = Random.insideUnitSphere * _shakeAmount * ShakeFactor;
-            pp.z = 0;
-            transform.position = _camPosition+ pp;
+            Vector3 offset = Random.insideUnitSphere * _shakeAmount * ShakeFactor;
+            offset.z = 0;
+            transform.position = _camPosition+ offset;
             _shakeTime -= Time.deltaTime;
         } 
         else
@@ -57,7 +57,6 @@ public class ScreenShake : MonoBehaviour
     /// </summary>
     public static void Shake(float amount)
     {
-        float t = Instance.ShakeDuration;
-        Instance.SetShake(t, amount);
+        Instance.SetShake(Instance.ShakeDuration, amount);
     }
 }

@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal(1f, game.Ship.transform.position.y, 3);
             Host.SetAxis("Vertical", 0f);
 
-            Host.SetMouse(true, new Vector3(100f, 1080f * 0.75f));
+            Host.SetMouse(true, new Vector3(100f, Screen.height * 0.75f));
             Host.RunFrames(1);
             Assert.Equal(2.5f, game.Ship.transform.position.y, 3);
 

@@ -38,8 +38,8 @@ namespace Common
                     var columns = gridLayoutGroup.constraintCount;
                     // Example: width 500, padding 10 and 10, 3 columns and spacing 15 give (500 -
                     // 20 - 30) / 3 = 150 per cell. With ratio 1.2 each cell is 180 tall.
-                    var wicdthWithoutSpacing = width - gridLayoutGroup.padding.left - gridLayoutGroup.padding.right - (columns - 1) * gridLayoutGroup.spacing.x;
-                    cellWidth = wicdthWithoutSpacing / columns;
+                    var widthWithoutSpacing = width - gridLayoutGroup.padding.left - gridLayoutGroup.padding.right - (columns - 1) * gridLayoutGroup.spacing.x;
+                    cellWidth = widthWithoutSpacing / columns;
                     cellHeight = cellWidth * CellAspectRatio;
 
                     // Example: 7 children in 3 columns need 3 rows.

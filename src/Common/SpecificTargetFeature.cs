@@ -109,27 +109,27 @@ namespace Common
         /// </summary>
         private void FixNavigation(Selectable selectable)
         {
-            foreach (var i in _allSelectables)
+            foreach (var other in _allSelectables)
             {
-                var nav = i.navigation;
-                if (i.navigation.selectOnLeft == selectable)
+                var nav = other.navigation;
+                if (other.navigation.selectOnLeft == selectable)
                 {
                     nav.selectOnLeft = selectable.navigation.selectOnLeft;
                 }
-                if (i.navigation.selectOnRight == selectable)
+                if (other.navigation.selectOnRight == selectable)
                 {
                     nav.selectOnRight = selectable.navigation.selectOnRight;
                 }
-                if (i.navigation.selectOnUp == selectable)
+                if (other.navigation.selectOnUp == selectable)
                 {
                     nav.selectOnUp = selectable.navigation.selectOnUp;
                 }
-                if (i.navigation.selectOnDown == selectable)
+                if (other.navigation.selectOnDown == selectable)
                 {
                     nav.selectOnDown = selectable.navigation.selectOnDown;
                 }
                 // Navigation is a struct, so the edited copy must be assigned back.
-                i.navigation = nav;
+                other.navigation = nav;
             }
         }
 
